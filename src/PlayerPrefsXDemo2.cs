@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class PlayerPrefsXDemo2 : MonoBehaviour
+{
+	void Start()
+	{
+		TestDynamic Test1 = new TestDynamic();
+		// A fresh instance is saved, not Test1, but both hold the default "456".
+		PlayerPrefsX.SetClassEncrypt<TestDynamic>("TestChangeClass", new TestDynamic());
+		Debug.Log(Test1.aaa);
+
+		// Reads with a different type under the same key; only aaa shares a field name.
+		TestDynamic2 Test2 = PlayerPrefsX.GetClassDecrypt<TestDynamic2>("TestChangeClass");
+		Debug.Log(Test2.aaa);
+		Debug.Log(Test2.vvv);
+		Debug.Log(Test2.ggg);
+	}
+}
+
+public class TestDynamic
+{
+	public string aaa = "456";
+}
+
+public class TestDynamic2
+{
+	public string aaa = "123";
+	public int vvv = 777;
+	public double ggg = 777.34d;
+}
