@@ -174,7 +174,7 @@ namespace Example
                 {
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField)))
                     {
-                        if (!f.IsNotSerialized && !f.IsInitOnly)
+                        if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
                         {
                             yield return f;
                         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -11,7 +10,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityGame.Obrarex;
-using Object = UnityEngine.Object;
 
 namespace Example
 {
@@ -22,18 +20,16 @@ namespace Example
     public static class Commands
     {
         public const string Help =
-            "tap Type.Method [args]  call a public method on the scene's component of that type (or a static one)\n" +
-            "click NAME              press the Button on the active object named NAME\n" +
+            "tap Type.Method [args]  call a public method on the scene's component of that type (or a static one), run a frame\n" +
+            "click NAME [N]          press the Button on the (N-th) active object named NAME, run a frame\n" +
             "input NAME VALUE        type into the InputField, or set the Slider or Dropdown, named NAME\n" +
             "drag PIXELS             hold mouse button 0 and move it PIXELS along x, then let go\n" +
-            "wait SECONDS            run frames of 1/60 s\n" +
+            "wait SECONDS [NAME]     run frames of 1/60 s (with NAME: until the object NAME is active)\n" +
             "show [NAME]             the active texts under NAME (alone: the whole scene)\n" +
-            "status                  the game and what the SDK stand-ins recorded\n" +
+            "status                  the save, the game and what the SDK stand-ins recorded\n" +
             "pause | resume          OnApplicationPause(true / false)\n" +
             "restart [SECONDS]       quit, stay away SECONDS (real time), start again with the same options\n" +
             "quit                    OnApplicationQuit, then exit";
-
-        static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
         /// <summary>
         /// Runs one command; false once the app has quit. What the scripts print (Debug.Log, opened
@@ -46,12 +42,8 @@ namespace Example
             {
                 return true;
             }
-
             TextWriter console = Console.Out;
-            if (output != console)
-            {
-                Console.SetOut(output);
-            }
+            Console.SetOut(output);
             int errors = Engine.Errors.Count;
             try
             {
@@ -59,20 +51,16 @@ namespace Example
             }
             catch (Exception e)
             {
-                if (e is TargetInvocationException && e.InnerException != null)
-                {
-                    e = e.InnerException;
-                }
-                output.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+                e = e is TargetInvocationException ? e.InnerException : e;
+                output.WriteLine($"error: {e.GetType().Name}: {e.Message}");
                 return true;
             }
             finally
             {
-                // Script exceptions are caught by the engine (as Unity logs them); say so here too.
-                foreach (Exception e in Engine.Errors.Skip(errors))
+                // Script exceptions are caught and logged by the engine, as Unity does; say so here.
+                foreach (Exception e in Engine.Errors.Skip(errors).Select(x => x.GetBaseException()))
                 {
-                    Exception inner = e.GetBaseException();
-                    output.WriteLine("script error: " + inner.GetType().Name + ": " + inner.Message);
+                    output.WriteLine($"script error: {e.GetType().Name}: {e.Message}");
                 }
                 Console.SetOut(console);
             }
@@ -85,19 +73,17 @@ namespace Example
                 case "tap" when args.Length >= 1:
                     Tap(args[0], args.Skip(1).ToArray(), o);
                     break;
-                case "click" when args.Length == 1:
-                    Click(args[0], o);
+                case "click" when args.Length == 1 || args.Length == 2:
+                    Click(args[0], args.Length == 2 ? int.Parse(args[1]) : 1, o);
                     break;
                 case "input" when args.Length >= 2:
                     TypeIn(args[0], string.Join(" ", args.Skip(1)), o);
                     break;
                 case "drag" when args.Length == 1:
-                    Drag(Number(args[0]), o);
+                    Drag(float.Parse(args[0]), o);
                     break;
-                case "wait" when args.Length == 1:
-                    float seconds = Number(args[0]);
-                    Engine.RunSeconds(seconds);
-                    o.WriteLine($"waited {seconds.ToString(Inv)} s");
+                case "wait" when args.Length == 1 || args.Length == 2:
+                    Wait(float.Parse(args[0]), args.Length == 2 ? args[1] : null, o);
                     break;
                 case "show" when args.Length <= 1:
                     Show(args.Length == 1 ? args[0] : null, o);
@@ -108,14 +94,14 @@ namespace Example
                 case "pause" when args.Length == 0:
                 case "resume" when args.Length == 0:
                     Engine.SendMessageToAll("OnApplicationPause", command == "pause");
-                    o.WriteLine("OnApplicationPause(" + (command == "pause" ? "true" : "false") + ") sent");
+                    o.WriteLine($"OnApplicationPause({command == "pause"}) sent");
                     break;
                 case "restart" when args.Length <= 1:
                     Engine.SendMessageToAll("OnApplicationQuit");
-                    float away = args.Length == 1 ? Number(args[0]) : 0f;
+                    float away = args.Length == 1 ? float.Parse(args[0]) : 0f;
                     Thread.Sleep(TimeSpan.FromSeconds(away));
                     Host.Start(Host.Options);
-                    o.WriteLine($"quit, away {away.ToString(Inv)} s, started again: scene {SceneManager.GetActiveScene().name}");
+                    o.WriteLine($"quit, away {away} s, started again: scene {SceneManager.GetActiveScene().name}");
                     break;
                 case "quit" when args.Length == 0:
                     Engine.SendMessageToAll("OnApplicationQuit");
@@ -131,37 +117,19 @@ namespace Example
             return true;
         }
 
-        static float Number(string text)
-        {
-            return float.Parse(text, NumberStyles.Float, Inv);
-        }
-
         #region Objects
 
         /// <summary>
-        /// Every live object, active or not, roots first then depth first.
+        /// Every live scene object, active or not, roots first then depth first.
         /// </summary>
         public static IEnumerable<GameObject> All()
         {
-            foreach (GameObject root in Engine.Roots.ToList())
-            {
-                foreach (GameObject go in Tree(root))
-                {
-                    yield return go;
-                }
-            }
+            return Engine.Roots.SelectMany(Tree).ToList();
         }
 
         static IEnumerable<GameObject> Tree(GameObject go)
         {
-            yield return go;
-            foreach (Transform child in go.transform)
-            {
-                foreach (GameObject c in Tree(child.gameObject))
-                {
-                    yield return c;
-                }
-            }
+            return new[] { go }.Concat(go.transform.Cast<Transform>().SelectMany(child => Tree(child.gameObject)));
         }
 
         /// <summary>
@@ -173,6 +141,9 @@ namespace Example
             return found.FirstOrDefault(go => go.activeInHierarchy) ?? found.FirstOrDefault();
         }
 
+        /// <summary>
+        /// The scene's component of that type: an active one if there is one.
+        /// </summary>
         public static Component FindComponent(Type type)
         {
             Component[] found = All().Select(go => go.GetComponent(type)).Where(c => c != null).ToArray();
@@ -182,16 +153,8 @@ namespace Example
         static GameObject FindActive(string name, TextWriter o)
         {
             GameObject go = Find(name);
-            if (go == null)
-            {
-                o.WriteLine($"no object named {name}");
-            }
-            else if (!go.activeInHierarchy)
-            {
-                o.WriteLine($"{name} is inactive: nothing happens");
-                return null;
-            }
-            return go;
+            o.Write(go == null ? $"no object named {name}\n" : go.activeInHierarchy ? "" : $"{name} is inactive: nothing happens\n");
+            return go != null && go.activeInHierarchy ? go : null;
         }
 
         #endregion
@@ -201,53 +164,38 @@ namespace Example
         static void Tap(string target, string[] args, TextWriter o)
         {
             int dot = target.LastIndexOf('.');
-            Type type = dot > 0 ? FindType(target.Substring(0, dot)) : null;
-            if (type == null)
-            {
-                o.WriteLine($"no type {(dot > 0 ? target.Substring(0, dot) : target)} (write Type.Method)");
-                return;
-            }
-            string name = target.Substring(dot + 1);
-            MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-                .Where(m => m.Name == name && m.GetParameters().Length >= args.Length
-                    && m.GetParameters().Count(p => !p.IsOptional) <= args.Length)
+            string typeName = dot > 0 ? target.Substring(0, dot) : target, name = target.Substring(dot + 1);
+            Type type = new[] { typeof(GameMediator).Assembly, typeof(GameObject).Assembly }.SelectMany(a => a.GetTypes())
+                .FirstOrDefault(t => t.IsPublic && (t.Name == typeName || t.FullName == typeName));
+            MethodInfo method = type?.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+                .Where(m => m.Name == name && m.GetParameters().Length >= args.Length && m.GetParameters().Count(p => !p.IsOptional) <= args.Length)
                 .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
-            if (method == null)
+            object instance = method == null || method.IsStatic ? null : FindComponent(type);
+            if (type == null || dot <= 0)
+            {
+                o.WriteLine($"no type {typeName} (write Type.Method)");
+            }
+            else if (method == null)
             {
                 o.WriteLine($"{type.Name} has no public method {name} taking {args.Length} argument(s)");
-                return;
             }
-            object instance = null;
-            if (!method.IsStatic)
+            else if (!method.IsStatic && instance == null)
             {
-                instance = FindComponent(type);
-                if (instance == null)
-                {
-                    o.WriteLine($"no {type.Name} in the scene");
-                    return;
-                }
+                o.WriteLine($"no {type.Name} in the scene");
             }
-            ParameterInfo[] ps = method.GetParameters();
-            object[] values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
-            object result = method.Invoke(instance, values);
-            string shown = $"{type.Name}.{name}({string.Join(", ", args)})";
-            o.WriteLine(method.ReturnType == typeof(void) ? shown + " done" : shown + " -> " + Format(result));
-        }
-
-        static Type FindType(string name)
-        {
-            Assembly[] assemblies = { typeof(GameMediator).Assembly, typeof(GameObject).Assembly, typeof(Commands).Assembly };
-            return assemblies.SelectMany(a => a.GetTypes())
-                .Where(t => t.IsPublic && (t.Name == name || t.FullName == name))
-                .FirstOrDefault();
+            else
+            {
+                object[] values = method.GetParameters().Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+                object result = method.Invoke(instance, values);
+                Engine.Step();
+                string shown = $"{type.Name}.{name}({string.Join(", ", args)})";
+                o.WriteLine(method.ReturnType == typeof(void) ? shown + " done"
+                    : shown + " -> " + (result is IEnumerable list && !(result is string) ? string.Join(", ", list.Cast<object>()) : result ?? "null"));
+            }
         }
 
         static object Convert(string text, Type type)
         {
-            if (type == typeof(string))
-            {
-                return text;
-            }
             if (type.IsEnum)
             {
                 return Enum.Parse(type, text, true);
@@ -256,27 +204,18 @@ namespace Example
             {
                 return flag != 0;
             }
-            return System.Convert.ChangeType(text, type, Inv);
+            return System.Convert.ChangeType(text, type);
         }
 
-        static string Format(object value)
+        static void Click(string name, int nth, TextWriter o)
         {
-            if (value is IEnumerable list && !(value is string))
-            {
-                return string.Join(", ", list.Cast<object>());
-            }
-            return value == null ? "null" : System.Convert.ToString(value, Inv);
-        }
-
-        static void Click(string name, TextWriter o)
-        {
-            GameObject go = FindActive(name, o);
+            GameObject go = nth == 1 ? FindActive(name, o) : All().Where(g => g.name == name && g.activeInHierarchy).ElementAtOrDefault(nth - 1);
+            Button button = go?.GetComponent<Button>();
             if (go == null)
             {
-                return;
+                o.Write(nth == 1 ? "" : $"no active object {name} number {nth}\n");
             }
-            Button button = go.GetComponent<Button>();
-            if (button == null)
+            else if (button == null)
             {
                 o.WriteLine($"{name} has no Button");
             }
@@ -284,11 +223,32 @@ namespace Example
             {
                 o.WriteLine($"{name} is not interactable: nothing happens");
             }
+            else if (HiddenByAnimator(go.transform))
+            {
+                o.WriteLine($"{name} is on a hidden panel: nothing happens");
+            }
             else
             {
                 button.onClick.Invoke();
+                Engine.Step();
                 o.WriteLine($"clicked {name}");
             }
+        }
+
+        /// <summary>
+        /// Under a panel that its animator has moved out ("Active" -1, as the settings panel).
+        /// </summary>
+        static bool HiddenByAnimator(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                Animator animator = t.GetComponent<Animator>();
+                if (animator != null && animator.GetInteger("Active") == -1)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         static void TypeIn(string name, string value, TextWriter o)
@@ -304,11 +264,11 @@ namespace Example
             }
             else if (go.GetComponent<Slider>() is Slider slider && slider != null)
             {
-                slider.value = Number(value);
+                slider.value = float.Parse(value);
             }
             else if (go.GetComponent<Dropdown>() is Dropdown dropdown && dropdown != null)
             {
-                dropdown.value = int.Parse(value, Inv);
+                dropdown.value = int.Parse(value);
             }
             else
             {
@@ -332,34 +292,30 @@ namespace Example
             }
             Engine.SetMouse(start + new Vector3(pixels, 0f, 0f), false);
             Engine.Step();
-            o.WriteLine($"dragged {pixels.ToString(Inv)} px over {frames} frames");
-            GameObject cannon = Find("Cannon");
-            if (cannon != null)
-            {
-                o.WriteLine("cannon: angle " + Angle(cannon.transform) + ", guide line " + GuideLine());
-            }
-        }
-
-        static string Angle(Transform t)
-        {
-            float z = t.eulerAngles.z;
-            return (z > 180f ? z - 360f : z).ToString("0.#", Inv);
-        }
-
-        static string GuideLine()
-        {
+            o.WriteLine($"dragged {pixels} px over {frames} frames");
             var line = (geniikw.DataRenderer2D.WorldLine)FindComponent(typeof(geniikw.DataRenderer2D.WorldLine));
-            if (line == null)
+            if (Find("Cannon") is GameObject cannon && line != null)
             {
-                return "none";
+                float z = cannon.transform.eulerAngles.z;
+                o.WriteLine($"cannon: angle {(z > 180f ? z - 360f : z):0.#}, guide line {line.line.points.Count} points "
+                    + string.Join(" ", line.line.points.Select(p => P(p.position))));
             }
-            var points = line.line.points.Select(p => P(p.position)).ToArray();
-            return points.Length + " points " + string.Join(" ", points);
+        }
+
+        static void Wait(float seconds, string name, TextWriter o)
+        {
+            int frames = 0;
+            for (; frames < Math.Round(seconds / Engine.FrameTime) && !(name != null && Find(name) is GameObject go && go.activeInHierarchy); frames++)
+            {
+                Engine.Step();
+            }
+            bool active = name != null && Find(name) is GameObject found && found.activeInHierarchy;
+            o.WriteLine($"waited {frames * Engine.FrameTime:0.##} s" + (name == null ? "" : $"; {name} is {(active ? "active" : "not active")}"));
         }
 
         static string P(Vector3 v)
         {
-            return "(" + v.x.ToString("0.##", Inv) + ", " + v.y.ToString("0.##", Inv) + ")";
+            return $"({v.x:0.##}, {v.y:0.##})";
         }
 
         #endregion
@@ -367,34 +323,22 @@ namespace Example
         #region Show and status
 
         /// <summary>
-        /// One line per active text under the object (Text, TMP_Text, InputField), and the state a
-        /// player would see: disabled buttons, sprites, fill amounts, slider and dropdown values,
-        /// animator-driven panels shown or hidden, the camera.
+        /// One line per active text under the object (Text, TMP_Text, InputField), and what a player
+        /// would see besides: buttons and whether they can be pressed, sprites, fill amounts, slider and
+        /// dropdown values, animator-driven parts shown or hidden, the camera.
         /// </summary>
         static void Show(string name, TextWriter o)
         {
+            GameObject go = name == null ? null : Find(name);
             if (name == null)
             {
                 o.WriteLine("scene " + SceneManager.GetActiveScene().name);
-                string[] hidden = All().Where(go => !go.activeSelf && Depth(go) <= 2).Select(go => go.name).ToArray();
-                if (hidden.Length > 0)
-                {
-                    o.WriteLine("hidden: " + string.Join(", ", hidden));
-                }
-                foreach (GameObject root in Engine.Roots.ToList())
-                {
-                    Walk(root, root.name, o);
-                }
-                return;
+                o.WriteLine("hidden: " + string.Join(", ", All().Where(g => !g.activeSelf && g.transform.parent?.parent?.parent == null).Select(g => g.name)));
+                Engine.Roots.ForEach(root => Walk(root, root.name, o));
             }
-            GameObject go = Find(name);
-            if (go == null)
+            else if (go == null || !go.activeInHierarchy)
             {
-                o.WriteLine($"no object named {name}");
-            }
-            else if (!go.activeInHierarchy)
-            {
-                o.WriteLine($"{name}: [inactive]");
+                o.WriteLine(go == null ? $"no object named {name}" : $"{name}: [inactive]");
             }
             else
             {
@@ -403,124 +347,76 @@ namespace Example
             }
         }
 
-        static int Depth(GameObject go)
-        {
-            int depth = 0;
-            for (Transform t = go.transform.parent; t != null; t = t.parent)
-            {
-                depth++;
-            }
-            return depth;
-        }
-
         static void Walk(GameObject go, string path, TextWriter o)
         {
             if (!go.activeSelf)
             {
                 return;
             }
-            var notes = new List<string>();
-            if (go.GetComponent<Text>() is Text text && text != null)
-            {
-                notes.Add(text.text + (text.font != null ? $" [font {text.font.name}, size {text.fontSize}]" : ""));
-            }
-            if (go.GetComponent<TMP_Text>() is TMP_Text tmp && tmp != null)
-            {
-                notes.Add(tmp.text);
-            }
-            if (go.GetComponent<InputField>() is InputField field && field != null)
-            {
-                notes.Add(field.text);
-            }
-            if (go.GetComponent<Button>() is Button button && button != null && !button.IsInteractable())
-            {
-                notes.Add("[disabled]");
-            }
-            if (go.GetComponent<Image>() is Image image && image != null)
-            {
-                if (image.sprite != null)
-                {
-                    notes.Add($"[sprite {image.sprite.name}]");
-                }
-                if (image.fillAmount < 1f)
-                {
-                    notes.Add($"[fill {image.fillAmount.ToString("0.##", Inv)}]");
-                }
-            }
-            if (go.GetComponent<Slider>() is Slider slider && slider != null)
-            {
-                notes.Add($"[value {slider.value.ToString(Inv)}]");
-            }
-            if (go.GetComponent<Dropdown>() is Dropdown dropdown && dropdown != null)
-            {
-                notes.Add($"[value {dropdown.value}]");
-            }
-            if (go.GetComponent<Camera>() is Camera camera && camera != null)
-            {
-                notes.Add($"[camera size {camera.orthographicSize.ToString(Inv)} at {P(camera.transform.position)}]");
-            }
             Animator animator = go.GetComponent<Animator>();
-            bool hiddenByAnimator = animator != null && animator.GetInteger("Active") == -1;
-            if (animator != null && animator.GetBool("IsShow"))
+            bool hidden = animator != null && animator.GetInteger("Active") == -1;
+            string[] notes =
             {
-                notes.Add("[shown]");
-            }
-            if (hiddenByAnimator)
+                Note<Text>(go, t => t.text + (t.font != null ? $" [font {t.font.name}, size {t.fontSize}]" : "")),
+                Note<TMP_Text>(go, t => t.text),
+                Note<InputField>(go, f => f.text),
+                Note<Button>(go, b => b.IsInteractable() ? "[button]" : "[button, disabled]"),
+                Note<Image>(go, i => (i.sprite != null ? $"[sprite {i.sprite.name}]" : "") + (i.fillAmount < 1f ? $"[fill {i.fillAmount:0.##}]" : "")),
+                Note<Slider>(go, s => $"[value {s.value}]"),
+                Note<Dropdown>(go, d => $"[value {d.value}]"),
+                Note<Camera>(go, c => $"[camera size {c.orthographicSize} at {P(c.transform.position)}]"),
+                Note<Animator>(go, a => (a.GetBool("IsShow") ? "[shown]" : "") + (hidden ? "[hidden]" : "")),
+            };
+            foreach (string note in notes.Where(n => !string.IsNullOrEmpty(n)))
             {
-                notes.Add("[hidden]");
+                o.WriteLine($"{path}: {note.Replace("\n", "\\n")}");
             }
-            foreach (string note in notes)
-            {
-                o.WriteLine($"{path}: {note}");
-            }
-            if (hiddenByAnimator)
-            {
-                return;
-            }
-            foreach (Transform child in go.transform)
+            foreach (Transform child in hidden ? Enumerable.Empty<Transform>() : go.transform.Cast<Transform>())
             {
                 Walk(child.gameObject, path + "/" + child.name, o);
             }
         }
 
+        static string Note<T>(GameObject go, Func<T, string> note) where T : Component
+        {
+            T c = go.GetComponent<T>();
+            return c != null ? note(c) : null;
+        }
+
         /// <summary>
-        /// The game's state and what the SDK stand-ins recorded.
+        /// The save, the game, the sound settings and what the SDK stand-ins recorded (last entries).
         /// </summary>
         static void Status(TextWriter o)
         {
-            o.WriteLine("scene " + SceneManager.GetActiveScene().name + ", language " + Application.systemLanguage
-                + ", frame rate " + Application.targetFrameRate);
+            o.WriteLine($"scene {SceneManager.GetActiveScene().name}, language {Application.systemLanguage}, frame rate {Application.targetFrameRate}");
             if (!SaveManager.IsNull())
             {
-                o.WriteLine($"save: points {SaveManager.GetPlayerPoint()}, gems {SaveManager.GetPlayerDiamond()}, cannon {SaveManager.CurrentPlayerCannon}, ball {SaveManager.CurrentPlayerBall}, games {SaveManager.GetPlayerGamingTimes()}, present level {SaveManager.GetPlayerGamingPresentLevel()} exp {SaveManager.GetPlayerGamingPresentLevelExp()}, no ads {SaveManager.IsPurchasedNoAds()}, review shown {SaveManager.IsPlayerIsReviewShowed()}");
+                o.WriteLine($"save: points {SaveManager.GetPlayerPoint()}, gems {SaveManager.GetPlayerDiamond()}, cannon {SaveManager.CurrentPlayerCannon}, "
+                    + $"ball {SaveManager.CurrentPlayerBall}, games {SaveManager.GetPlayerGamingTimes()}, present level {SaveManager.GetPlayerGamingPresentLevel()} "
+                    + $"exp {SaveManager.GetPlayerGamingPresentLevelExp()}, no ads {SaveManager.IsPurchasedNoAds()}, review shown {SaveManager.IsPlayerIsReviewShowed()}");
                 o.WriteLine("owned: " + string.Join(", ", SaveManager.GetPlayerTotalItemId()));
             }
             GameManager game = GameManager.m_Instance;
             if (game != null)
             {
                 o.WriteLine($"game: {Build.Get<GameManager.GameState>(game, "m_GameState")}, score {game.GetGameScore()}, gems {game.GetGameDiamondCount()}, "
-                    + $"width level {game.m_WidthLevelManager.GetLevel()}, blocks {game.m_BlockManager.GetBlocks().Count}, "
-                    + $"balls {game.m_ShootController.m_BallCountMax}, power-up {game.GetIsPowerUp()}, present {game.GetPresentExpRate().ToString("0.##", Inv)}, "
-                    + $"continue {game.GetCountDownValue()}");
+                    + $"block level {game.m_BlockManager.GetBlockLevel()}, width level {game.m_WidthLevelManager.GetLevel()}, blocks {game.m_BlockManager.GetBlocks().Count}, "
+                    + $"balls {game.m_ShootController.m_BallCountMax}, power-up {game.GetIsPowerUp()}, present {game.GetPresentExpRate():0.##}, continue {game.GetCountDownValue()}");
             }
             o.WriteLine($"sound: SE mute {EnvironmentManager.IsAudioMute(EnvironmentManager.AudioType.SE)}, BGM mute {EnvironmentManager.IsAudioMute(EnvironmentManager.AudioType.BGM)}, "
                 + $"haptics {EnvironmentManager.IsTapticEnable}, last impact {TapticPlugin.TapticManager.LastImpact?.ToString() ?? "none"}");
-            foreach (AudioSource source in All().Select(go => go.GetComponent<AudioSource>()).Where(s => s != null && s.LastPlayed != null))
+            foreach (AudioSource s in All().Select(go => go.GetComponent<AudioSource>()).Where(s => s != null && s.LastPlayed != null))
             {
-                o.WriteLine($"audio {source.name}: played {source.Played.Count}, last {source.LastPlayed.name}, volume {source.volume.ToString(Inv)}, mute {source.mute}");
+                o.WriteLine($"audio {s.name}: played {s.Played.Count}, last {s.LastPlayed.name}, volume {s.volume}, mute {s.mute}");
             }
-            o.WriteLine("ads: " + Last(IronSource.Shown) + (IronSource.IsBannerShown ? "; banner shown" : ""));
+            o.WriteLine("ads: " + Last(IronSource.Shown) + (IronSource.IsBannerShown ? " (banner up)" : ""));
             o.WriteLine("store: " + Last(UnityEngine.Purchasing.Store.History));
             o.WriteLine("tenjin: " + Last(Tenjin.Calls));
             o.WriteLine("igaworks: " + (IgaworksInitManager.IsStarted ? "started" : "not started"));
-            o.WriteLine("notifications: " + string.Join("; ", Assets.SimpleAndroidNotifications.NotificationManager.Pending
-                .Select(n => $"in {n.Delay.TotalHours} h \"{n.Title}\": {n.Message}")));
+            o.WriteLine("notifications: " + Last(Assets.SimpleAndroidNotifications.NotificationManager.Pending.Select(n => $"in {n.Delay.TotalHours} h \"{n.Title}\": {n.Message}")));
             o.WriteLine("opened: " + Last(Application.OpenedURLs));
         }
 
-        /// <summary>
-        /// The last few entries of a record.
-        /// </summary>
         static string Last(IEnumerable<string> record)
         {
             List<string> list = record.ToList();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -18,7 +19,7 @@ namespace Example
         /// folder UnstoppableBallz under the user's local application data (~/.local/share on Linux).
         /// </summary>
         public string DataDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData,
-            Environment.SpecialFolderOption.Create), "UnstoppableBallz");
+            Environment.SpecialFolderOption.DoNotVerify), "UnstoppableBallz");
 
         /// <summary>
         /// --scene NAME, --language NAME, --data DIR; anything else throws ArgumentException.
@@ -60,6 +61,8 @@ namespace Example
 
         public static void Start(HostOptions options)
         {
+            // Numbers are read and shown the same way whatever the machine's culture.
+            CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
             Engine.Reset(options.DataDir, typeof(GameMediator).Assembly, typeof(Host).Assembly);
             Options = options;
             Application.systemLanguage = options.Language;
@@ -86,8 +89,8 @@ namespace Example
                 Console.Error.WriteLine(e.Message);
                 return 2;
             }
+            Console.WriteLine($"start: scene {options.Scene}, language {options.Language}, data {options.DataDir} (type help for the commands)");
             Host.Start(options);
-            Console.WriteLine($"started: scene {UnityEngine.SceneManagement.SceneManager.GetActiveScene().name}, language {options.Language}, data {options.DataDir} (type help for the commands)");
             string line;
             while ((line = Console.ReadLine()) != null)
             {

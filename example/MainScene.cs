@@ -18,7 +18,7 @@ namespace Example
         /// systems and screens, the play field and the prefabs. Screens that start hidden in the
         /// scene file start inactive; the top page is shown.
         /// </summary>
-        static void Main()
+        static void MainScene()
         {
             List<GameObject> kept = Engine.Roots;
             // First, so that its Awake comes before the screens' OnEnable, which reach it.
@@ -54,6 +54,12 @@ namespace Example
             DebugPage(debug);
 
             GameManager game = Game(field, canvas, comment);
+            // The tester panels sit in the debug panel.
+            game.m_DebugPresentLevelSetting = Build.Add<DebugPresentLevelSetting>("DebugPresentLevelSetting", debug.transform);
+            game.m_DebugBlockHPSetting = Build.Add<DebugBlockHPSetting>("DebugBlockHPSetting", debug.transform);
+            game.m_DebugBlockTypeSetting = Build.Add<DebugBlockTypeSetting>("DebugBlockTypeSetting", debug.transform);
+            game.m_DebugBlockCountSetting = Build.Add<DebugBlockCountSetting>("DebugBlockCountSetting", debug.transform);
+            game.m_DebugGameParamentSetting = Build.Add<DebugGameParamentSetting>("DebugGameParamentSetting", debug.transform);
             Build.Add<OfflineBonusManager>("OfflineBonusManager");
 
             Build.Set(mediator, "_shopController", shop);
@@ -105,6 +111,7 @@ namespace Example
             Build.Set(view, "_buttonBuyNoAds", noAds);
             Build.Set(view, "_buttonRemainPlayerPoints", Remain("_buttonRemainPlayerPoints", page, top.OnButtonGetPlayerPoints_Click));
             Build.Set(view, "_buttonDebug", Build.Button("_buttonDebug", page, debug.ShowDebugPanel));
+            Build.Set(view, "_TextBallCount", Build.Text("_TextBallCount", page));
             var powerUps = new (string, UnityAction)[]
             {
                 ("_powerUpItemBallPower", top.OnButtonLevelUpBallPower_Click),
@@ -127,6 +134,7 @@ namespace Example
             Build.Set(view, "_animatorPanelSettings", panel.GetComponent<Animator>());
             Build.Set(view, "_switchButtonIsAudio", Switch("_switchButtonIsAudio", panel.transform, top.OnButtonIsAudioSE_Click));
             Build.Set(view, "_switchButtonIsTaptic", Switch("_switchButtonIsTaptic", panel.transform, top.OnButtonIsTaptic_Click));
+            Build.Set(view, "_switchButtonIsTaptic2", Switch("_switchButtonIsTaptic2", panel.transform, top.OnButtonIsTaptic_Click));
             Build.Set(view, "_buttonRestore", Build.Button("_buttonRestore", panel.transform, top.OnButtonRestorePurchase_Click));
             Build.Button("ButtonCloseSettings", panel.transform, top.OnButtonShowPanelSettings_Click);
             return avatar;

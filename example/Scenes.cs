@@ -25,7 +25,7 @@ namespace Example
         /// </summary>
         public static void RegisterAll()
         {
-            Action[] builders = { Init, Main, EnvironmentDemo, PlayerPrefsXDemo, PlayerPrefsXDemo2, TestChangeLevel };
+            Action[] builders = { Init, MainScene, EnvironmentDemo, PlayerPrefsXDemo, PlayerPrefsXDemo2, TestChangeLevel };
             for (int i = 0; i < Names.Length; i++)
             {
                 Action build = builders[i];

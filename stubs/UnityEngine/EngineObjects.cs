@@ -256,9 +256,7 @@ namespace UnityEngine
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
             if (source is null)
             {
-                Object copy = (Object)CloneObject(original);
-                copy.name = original.name + "(Clone)";
-                return copy;
+                return original.CopyAsset(original.name + "(Clone)");
             }
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             hold++;
@@ -308,10 +306,6 @@ namespace UnityEngine
             map[source] = go;
             map[source.transform] = go.transform;
             go.transform.CopyLocal(source.transform);
-            if (go.transform is RectTransform rt)
-            {
-                rt.sizeDelta = ((RectTransform)source.transform).sizeDelta;
-            }
             go.transform.parentRaw = parent;
             parent?.children.Add(go.transform);
             foreach (Component c in source.components)
@@ -422,22 +416,6 @@ namespace UnityEngine
                 return copy;
             }
             return v;
-        }
-
-        private static object CloneObject(Object original)
-        {
-            object copy = Activator.CreateInstance(original.GetType(), true);
-            for (Type t = original.GetType(); t != typeof(Object); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(Declared))
-                {
-                    if (!f.IsInitOnly)
-                    {
-                        f.SetValue(copy, f.GetValue(original));
-                    }
-                }
-            }
-            return copy;
         }
 
         #endregion

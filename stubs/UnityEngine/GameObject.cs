@@ -77,16 +77,16 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            List<T> list = GetComponentsInChildren<T>(includeInactive);
-            return list.Count > 0 ? list[0] : default;
+            T[] found = GetComponentsInChildren<T>(includeInactive);
+            return found.Length > 0 ? found[0] : default;
         }
 
         /// This object's and its descendants' components of type T, depth first.
-        public List<T> GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var result = new List<T>();
             Collect(this, includeInactive, result);
-            return result;
+            return result.ToArray();
         }
 
         private static void Collect<T>(GameObject go, bool includeInactive, List<T> result)

@@ -9,7 +9,7 @@ namespace UnityEngine
         internal static int nextId;
 
         private string _name = "";
-        private readonly int _id = ++nextId;
+        private int _id = ++nextId;
         internal bool destroyed;
 
         public string name
@@ -29,6 +29,15 @@ namespace UnityEngine
         }
 
         public int GetInstanceID() => _id;
+
+        /// A field-by-field copy with its own id (Instantiate of an asset).
+        internal Object CopyAsset(string newName)
+        {
+            var copy = (Object)MemberwiseClone();
+            copy._id = ++nextId;
+            copy._name = newName;
+            return copy;
+        }
 
         #region Equality
 

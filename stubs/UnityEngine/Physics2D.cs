@@ -58,7 +58,16 @@ namespace UnityEngine
         {
             Transform t = transform;
             Quaternion r = t.rotation;
-            center = t.position + r * Vector3.Scale(offset, t.lossyScale);
+            center = t.position;
+            if (r.z == 0f && r.x == 0f && r.y == 0f)
+            {
+                Vector3 s = t.lossyScale;
+                center += new Vector2(offset.x * s.x, offset.y * s.y);
+                cos = 1f;
+                sin = 0f;
+                return;
+            }
+            center += (Vector2)(r * Vector3.Scale(offset, t.lossyScale));
             float a = r.eulerAngles.z * Mathf.Deg2Rad;
             cos = (float)Math.Cos(a);
             sin = (float)Math.Sin(a);
@@ -67,7 +76,7 @@ namespace UnityEngine
 
     public sealed class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1f, 1f);
 
         /// Half size in the box's own axes, scaled.
         internal Vector2 half;
@@ -157,7 +166,7 @@ namespace UnityEngine
                     Move(body, dt, colliders, now);
                 }
             }
-            colliders = Live();
+            colliders.RemoveAll(c => !c.Live);
             foreach (Collider2D a in colliders.Where(c => c.isTrigger))
             {
                 foreach (Collider2D b in colliders)
@@ -214,6 +223,13 @@ namespace UnityEngine
             if (circle == null || !circle.Live)
             {
                 t.position += (Vector3)(body.velocity * dt);
+                foreach (Collider2D c in colliders)
+                {
+                    if (c.gameObject == body.gameObject)
+                    {
+                        c.Measure();
+                    }
+                }
                 return;
             }
             circle.Measure();
@@ -238,7 +254,8 @@ namespace UnityEngine
                 circle.center = (Vector2)pos + shift;
                 foreach (BoxCollider2D box in near)
                 {
-                    if (!box.Live || !circle.Live)
+                    if (Math.Abs(circle.center.x - box.center.x) > box.extents.x + r + 0.01f
+                        || Math.Abs(circle.center.y - box.center.y) > box.extents.y + r + 0.01f || !box.Live || !circle.Live)
                     {
                         continue;
                     }
@@ -308,7 +325,7 @@ namespace UnityEngine
             }
             if (ca != null || cb != null)
             {
-                Closest((BoxCollider2D)(ca != null ? b : a), (ca ?? cb).Center, out _, out float dist);
+                Closest((BoxCollider2D)(ca != null ? b : a), (ca ?? cb).center, out _, out float dist);
                 return dist < (ca ?? cb).r - skin;
             }
             Vector2 d = a.center - b.center;

@@ -10,7 +10,6 @@ namespace UnityEngine
         public static float deltaTime => Engine.FrameTime;
         public static float fixedDeltaTime => 0.02f;
         public static float time => (float)Engine.time;
-        public static int frameCount => Engine.frame;
     }
 
     /// Mouse button 0 and the pointer, fed by the host through Engine.SetMouse.

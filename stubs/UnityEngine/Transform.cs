@@ -126,8 +126,6 @@ namespace UnityEngine
     /// The UI's transform; anchoredPosition is the local x and y.
     public sealed class RectTransform : Transform
     {
-        public Vector2 sizeDelta = new Vector2(100f, 100f);
-
         public Vector2 anchoredPosition
         {
             get => localPosition;

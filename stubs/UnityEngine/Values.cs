@@ -21,9 +21,7 @@ namespace UnityEngine
         public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 
         public static Color white => new Color(1f, 1f, 1f, 1f);
-        public static Color black => new Color(0f, 0f, 0f, 1f);
         public static Color red => new Color(1f, 0f, 0f, 1f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
 
         public static Color Lerp(Color a, Color b, float t)
         {
@@ -51,14 +49,11 @@ namespace UnityEngine
         public static float Abs(float f) => SMath.Abs(f);
         public static int Abs(int i) => SMath.Abs(i);
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
-        public static float Sqrt(float f) => (float)SMath.Sqrt(f);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static int CeilToInt(float f) => (int)SMath.Ceiling(f);
-        public static int FloorToInt(float f) => (int)SMath.Floor(f);
-        public static int RoundToInt(float f) => (int)SMath.Round(f, System.MidpointRounding.ToEven);
     }
 
     public static class Random
@@ -71,8 +66,6 @@ namespace UnityEngine
         /// Float in [min, max].
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 
-        public static float value => (float)rng.NextDouble();
-
         public static Vector2 insideUnitCircle
         {
             get
@@ -81,11 +74,6 @@ namespace UnityEngine
                 double radius = SMath.Sqrt(rng.NextDouble());
                 return new Vector2((float)(SMath.Cos(angle) * radius), (float)(SMath.Sin(angle) * radius));
             }
-        }
-
-        public static void InitState(int seed)
-        {
-            rng = new System.Random(seed);
         }
     }
 
@@ -117,7 +105,7 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
 
-        public static int NameToLayer(string layerName) => System.Array.IndexOf(Names, layerName);
+        public static int NameToLayer(string layerName) => layerName == null ? -1 : System.Array.IndexOf(Names, layerName);
 
         public static int GetMask(params string[] layerNames)
         {
