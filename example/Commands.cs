@@ -24,7 +24,7 @@ namespace Example
             "click NAME [N]          press the Button on the (N-th) active object named NAME, run a frame\n" +
             "input NAME VALUE        type into the InputField, or set the Slider or Dropdown, named NAME\n" +
             "drag PIXELS             hold mouse button 0 and move it PIXELS along x, then let go\n" +
-            "wait SECONDS [NAME]     run frames of 1/60 s (with NAME: until the object NAME is active)\n" +
+            "wait SECONDS [NAME,..]  run frames of 1/60 s (with NAMEs: until one of those objects is active)\n" +
             "show [NAME]             the active texts under NAME (alone: the whole scene)\n" +
             "status                  the save, the game and what the SDK stand-ins recorded\n" +
             "pause | resume          OnApplicationPause(true / false)\n" +
@@ -302,15 +302,19 @@ namespace Example
             }
         }
 
-        static void Wait(float seconds, string name, TextWriter o)
+        /// <summary>
+        /// Frames of 1/60 s; with NAME (or NAME,NAME...) they stop once one of those objects is active.
+        /// </summary>
+        static void Wait(float seconds, string names, TextWriter o)
         {
+            string[] targets = names?.Split(',') ?? new string[0];
+            Func<GameObject> reached = () => targets.Select(Find).FirstOrDefault(go => go != null && go.activeInHierarchy);
             int frames = 0;
-            for (; frames < Math.Round(seconds / Engine.FrameTime) && !(name != null && Find(name) is GameObject go && go.activeInHierarchy); frames++)
+            for (; frames < Math.Round(seconds / Engine.FrameTime) && reached() == null; frames++)
             {
                 Engine.Step();
             }
-            bool active = name != null && Find(name) is GameObject found && found.activeInHierarchy;
-            o.WriteLine($"waited {frames * Engine.FrameTime:0.##} s" + (name == null ? "" : $"; {name} is {(active ? "active" : "not active")}"));
+            o.WriteLine($"waited {frames * Engine.FrameTime:0.##} s" + (names == null ? "" : $"; {reached()?.name ?? "none of " + names} is active"));
         }
 
         static string P(Vector3 v)

@@ -16,10 +16,10 @@ namespace Example
 
         /// <summary>
         /// Application.persistentDataPath, where PlayerPrefs are kept between runs. Default: the
-        /// folder UnstoppableBallz under the user's local application data (~/.local/share on Linux).
+        /// folder BlockBreaker under the user's local application data (~/.local/share on Linux).
         /// </summary>
         public string DataDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData,
-            Environment.SpecialFolderOption.DoNotVerify), "UnstoppableBallz");
+            Environment.SpecialFolderOption.DoNotVerify), "BlockBreaker");
 
         /// <summary>
         /// --scene NAME, --language NAME, --data DIR; anything else throws ArgumentException.

@@ -86,6 +86,9 @@ namespace Example
             {
                 screen.gameObject.SetActive(false);
             }
+            // The scene sits under GameMediator, which is kept across scene loads, so a reload of
+            // Main (MLManager's reload) keeps it whole and drops the new copy.
+            roots.Where(r => r != mediator.gameObject).ToList().ForEach(r => r.transform.SetParent(mediator.transform));
         }
 
         #region Screens

@@ -14,10 +14,6 @@ namespace UnityMyIAP
         static bool _isReady = false;
         static List<System.Action> _onReadyCallbacks = new List<System.Action>();
 
-        // True while a restore hands back products, so they are granted but not sent to Tenjin
-        // as new revenue.
-        static bool _isRestoring = false;
-
         #region Public Method
 
         /// <summary>
@@ -72,7 +68,7 @@ namespace UnityMyIAP
         }
 
         /// <summary>
-        /// Restored products are granted as purchases are.
+        /// Restored products take the purchases' path.
         /// </summary>
         public static void RestorePurchases()
         {
@@ -82,15 +78,7 @@ namespace UnityMyIAP
                 return;
             }
 
-            _isRestoring = true;
-            try
-            {
-                Store.RestoreTransactions(isRestored => Debug.Log("-> IAP restore done: " + isRestored));
-            }
-            finally
-            {
-                _isRestoring = false;
-            }
+            Store.RestoreTransactions(isRestored => Debug.Log("-> IAP restore done: " + isRestored));
         }
 
         #endregion
@@ -147,10 +135,7 @@ namespace UnityMyIAP
                 }
             }
 
-            if (!_isRestoring)
-            {
-                TenjinManager.SendEventPurchased(product);
-            }
+            TenjinManager.SendEventPurchased(product);
         }
 
         #endregion

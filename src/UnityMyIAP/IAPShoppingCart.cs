@@ -6,7 +6,7 @@ namespace UnityMyIAP
     /// </summary>
     public static class IAPShoppingCart
     {
-        const string PRODUCT_ID_PREFIX = "com.app.unstoppableballz.";
+        const string PRODUCT_ID_PREFIX = "com.example.blockbreaker.";
 
         public enum ConsumableProduct
         {
@@ -24,7 +24,7 @@ namespace UnityMyIAP
         }
 
         /// <summary>
-        /// Store product id of a gem pack, e.g. "com.app.unstoppableballz.diamond_100".
+        /// Store product id of a gem pack, e.g. "com.example.blockbreaker.diamond_100".
         /// </summary>
         public static string GetProductId(ConsumableProduct product)
         {

@@ -97,14 +97,14 @@ namespace UnityEngine
             LoadScene(index);
         }
 
-        /// Drops every object not kept by DontDestroyOnLoad, runs the builder, then Awake and
-        /// OnEnable for what it built, in creation order.
+        /// Drops every object not kept by DontDestroyOnLoad (prefabs are assets and stay), runs the
+        /// builder, then Awake and OnEnable for what it built, in creation order.
         public static void LoadScene(int index)
         {
             pendingScene = -1;
             foreach (GameObject go in objects.ToArray())
             {
-                if (!go.destroyed && go.transform.parentRaw is null && !go.kept)
+                if (!go.destroyed && go.transform.parentRaw is null && !go.kept && !go.prefab)
                 {
                     DestroyNow(go);
                 }

@@ -76,7 +76,7 @@ namespace UnityEngine
 
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static int targetFrameRate { get; set; } = -1;
-        public static string productName { get; set; } = "Unstoppable Ballz";
+        public static string productName { get; set; } = "Block Breaker";
         public static string persistentDataPath { get; private set; } = Path.Combine(Path.GetTempPath(), "unity-persistent");
 
         /// Every address given to OpenURL, in order.
@@ -111,7 +111,7 @@ namespace UnityEngine
             Directory.CreateDirectory(dataDir);
             systemLanguage = SystemLanguage.English;
             targetFrameRate = -1;
-            productName = "Unstoppable Ballz";
+            productName = "Block Breaker";
             OpenedURLs.Clear();
         }
     }

@@ -79,10 +79,11 @@ namespace UnityGame.Obrarex
                 m_CountDownEffect1[i]?.SetBool("IsShow", (m_CountDownValue > i));
             }
 
-            // At zero, the results follow 0.5 s later. Once ShowResult has run, m_IsClosing stops
+            // At zero, the results follow 0.5 s later. Once that is scheduled, m_IsClosing stops
             // further scheduling.
             if (m_CountDownValue == 0 && !m_IsClosing)
             {
+                m_IsClosing = true;
                 Invoke(nameof(ShowResult), 0.5f);
             }
         }
