@@ -26,7 +26,7 @@ public static class PlayerPrefsX
     /// <summary>
     /// AES-256 key for SetClassEncrypt. The IV is random per write and stored in front of the data.
     /// </summary>
-    private static readonly byte[] EncryptKey = Encoding.UTF8.GetBytes("Obrarex-PlayerPrefsX-Key-32Bytes");
+    private static readonly byte[] EncryptKey = Encoding.UTF8.GetBytes("PlayerPrefsX-Save-Key-0123456789");
 
     #region Values
 

@@ -32,15 +32,25 @@ namespace Tests
 
         static string SourceFile([CallerFilePath] string path = null) => path;
 
+        readonly HostOptions _options;
+
         public App(string scene = "Init", SystemLanguage language = SystemLanguage.English)
         {
-            var options = new HostOptions { Scene = scene, Language = language, DataDir = DataDir };
+            _options = new HostOptions { Scene = scene, Language = language, DataDir = DataDir };
+            Start();
+        }
+
+        /// <summary>
+        /// Starts the app on this save, as after a kill (no OnApplicationQuit first).
+        /// </summary>
+        public void Start()
+        {
             TextWriter console = Console.Out;
             var log = new StringWriter();
             Console.SetOut(log);
             try
             {
-                Host.Start(options);
+                Host.Start(_options);
             }
             finally
             {
@@ -63,6 +73,9 @@ namespace Tests
             Assert.DoesNotContain("script error", output.ToString());
             return output.ToString();
         }
+
+        /// <summary>The active texts and parts under the object, one "path: text" a line.</summary>
+        public string Show(string name) => Run("show " + name);
 
         /// <summary>Quits and starts again on the same save, as the "restart" command does.</summary>
         public void Restart() => Assert.Contains("started again", Run("restart"));
@@ -93,6 +106,12 @@ namespace Tests
         public static T Get<T>(string name = null) where T : Component
         {
             return name == null ? (T)Commands.FindComponent(typeof(T)) : Find(name).GetComponentInChildren<T>(true);
+        }
+
+        /// <summary>The object of that name under root, active or not.</summary>
+        public static GameObject Child(GameObject root, string name)
+        {
+            return root.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
         }
 
         public static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;
