@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.UI components (Graphic, Text, Image, Selectable, Button, InputField,
 // Slider, Dropdown, CanvasScaler); engine stand-in, Unity is not rebuilt here. They hold their values
 // and fire their events; nothing is drawn.
+using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -176,71 +177,46 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>
+    /// Not a Unity type: what Slider and Dropdown share. Setting a different value fires
+    /// onValueChanged with it; the same value fires nothing.
+    /// </summary>
     [RequireComponent(typeof(RectTransform))]
-    public class Slider : Selectable
+    public abstract class ValueSelectable<T, TEvent> : Selectable where TEvent : UnityEvent<T>, new()
+    {
+        private T m_Value;
+
+        public T value
+        {
+            get { return m_Value; }
+            set
+            {
+                if (EqualityComparer<T>.Default.Equals(m_Value, value))
+                {
+                    return;
+                }
+                m_Value = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public TEvent onValueChanged { get; set; } = new TEvent();
+    }
+
+    public class Slider : ValueSelectable<float, Slider.SliderEvent>
     {
         public class SliderEvent : UnityEvent<float>
         {
         }
-
-        private float m_Value;
-        private SliderEvent m_OnValueChanged = new SliderEvent();
-
-        /// <summary>
-        /// Setting a different value fires onValueChanged with it; the same value fires nothing.
-        /// </summary>
-        public float value
-        {
-            get { return m_Value; }
-            set
-            {
-                if (m_Value == value)
-                {
-                    return;
-                }
-                m_Value = value;
-                m_OnValueChanged.Invoke(value);
-            }
-        }
-
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
     }
 
-    [RequireComponent(typeof(RectTransform))]
-    public class Dropdown : Selectable
+    /// <summary>
+    /// value is the chosen option's index.
+    /// </summary>
+    public class Dropdown : ValueSelectable<int, Dropdown.DropdownEvent>
     {
         public class DropdownEvent : UnityEvent<int>
         {
-        }
-
-        private int m_Value;
-        private DropdownEvent m_OnValueChanged = new DropdownEvent();
-
-        /// <summary>
-        /// The chosen option's index. Setting a different value fires onValueChanged with it.
-        /// </summary>
-        public int value
-        {
-            get { return m_Value; }
-            set
-            {
-                if (m_Value == value)
-                {
-                    return;
-                }
-                m_Value = value;
-                m_OnValueChanged.Invoke(value);
-            }
-        }
-
-        public DropdownEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
         }
     }
 

@@ -356,41 +356,29 @@ namespace UnityGame.Obrarex
             return result.Length > 0 ? types[result[0]] : null;
         }
 
-        // The entry for a level: that Level, else the highest below it, else the first.
         private BlockHPSetting GetHPSetting(int level)
         {
-            List<BlockHPSetting> settings = m_BlockCreateSettings.m_BlockHPSetting;
-            BlockHPSetting ret = null;
-
-            for (int i = 0; i < settings.Count; i++)
-            {
-                if (settings[i].Level == level)
-                {
-                    return settings[i];
-                }
-
-                if (settings[i].Level < level && (ret == null || settings[i].Level > ret.Level))
-                {
-                    ret = settings[i];
-                }
-            }
-
-            return ret ?? (settings.Count > 0 ? settings[0] : null);
+            return GetLevelSetting(m_BlockCreateSettings.m_BlockHPSetting, level, setting => setting.Level);
         }
 
         private BlockLevelCountSetting GetLevelCountSetting(int level)
         {
-            List<BlockLevelCountSetting> settings = m_BlockCreateSettings.m_BlockLevelCountSetting;
-            BlockLevelCountSetting ret = null;
+            return GetLevelSetting(m_BlockCreateSettings.m_BlockLevelCountSetting, level, setting => setting.Level);
+        }
+
+        // The entry for a level: that Level, else the highest below it, else the first.
+        private static T GetLevelSetting<T>(List<T> settings, int level, System.Func<T, int> levelOf) where T : class
+        {
+            T ret = null;
 
             for (int i = 0; i < settings.Count; i++)
             {
-                if (settings[i].Level == level)
+                if (levelOf(settings[i]) == level)
                 {
                     return settings[i];
                 }
 
-                if (settings[i].Level < level && (ret == null || settings[i].Level > ret.Level))
+                if (levelOf(settings[i]) < level && (ret == null || levelOf(settings[i]) > levelOf(ret)))
                 {
                     ret = settings[i];
                 }
