@@ -80,10 +80,10 @@ namespace Tests
         /// <summary>Quits and starts again on the same save, as the "restart" command does.</summary>
         public void Restart() => Assert.Contains("started again", Run("restart"));
 
-        /// <summary>Starts a game, aims a little left and plays until the game is over.</summary>
+        /// <summary>Starts a game and plays until it is over (shooting straight up, about 25 s).</summary>
         public void PlayUntilGameOver()
         {
-            Assert.Contains("GameContinueUI is active", Run("click ButtonStart", "wait 0.5", "drag -200", "wait 300 GameContinueUI"));
+            Assert.Contains("GameContinueUI is active", Run("click ButtonStart", "wait 300 GameContinueUI"));
         }
 
         /// <summary>Passes the gift screen, when there is one, to reach the results.</summary>
@@ -98,20 +98,23 @@ namespace Tests
 
         public static GameManager Game => GameManager.m_Instance;
 
-        public static GameObject Find(string name) => Commands.Find(name);
+        /// <summary>The object named NAME (an active one first), or PARENT/NAME: NAME under PARENT.</summary>
+        public static GameObject Find(string name)
+        {
+            string[] path = name.Split('/');
+            GameObject go = Commands.Find(path[0]);
+            return path.Skip(1).Aggregate(go, (parent, child) => parent == null ? null : Child(parent, child));
+        }
 
         public static bool Active(string name) => Find(name)?.activeInHierarchy == true;
 
-        /// <summary>The scene's component of that type, or the first one under the named object.</summary>
-        public static T Get<T>(string name = null) where T : Component
-        {
-            return name == null ? (T)Commands.FindComponent(typeof(T)) : Find(name).GetComponentInChildren<T>(true);
-        }
+        /// <summary>The first component of that type on or under the named object.</summary>
+        public static T Get<T>(string name) where T : Component => Find(name).GetComponentInChildren<T>(true);
 
         /// <summary>The object of that name under root, active or not.</summary>
         public static GameObject Child(GameObject root, string name)
         {
-            return root.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
+            return root.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == name)?.gameObject;
         }
 
         public static string Text(string name) => Get<UnityEngine.UI.Text>(name).text;

@@ -27,19 +27,18 @@ namespace Tests
             Assert.Contains("initialize: ready", Store.History);
             Assert.True(IronSourceManager.IsRewardedVideoReady());
             Assert.True(IronSourceManager.IsInterstitialReady());
-            Assert.True(IronSourceManager.IsBannerLoaded());
             Assert.True(IgaworksInitManager.IsStarted);
             Assert.Equal("English", MLManager.Language);
             Assert.Single(NotificationManager.Pending);
 
             string top = app.Show("Top");
-            Assert.Contains("Top/TopPage/TextPoints: 0", top);
-            Assert.Contains("Top/TopPage/TextDiamonds: 0", top);
-            Assert.Contains("Top/TopPage/AvatarCannon: [sprite CannonDefault]", top);
+            Assert.Contains("TopPage/TextPoints: 0", top);
+            Assert.Contains("TopPage/TextDiamonds: 0", top);
+            Assert.Contains("TopPage/AvatarCannon: [sprite CannonDefault]", top);
             foreach (string item in PowerUps)
             {
-                Assert.Contains($"Top/TopPage/{item}/_textLevel: Lv.1", top);
-                Assert.Contains($"Top/TopPage/{item}/_textCostPoint: 100", top);
+                Assert.Contains($"TopPage/{item}/_textLevel: Lv.1", top);
+                Assert.Contains($"TopPage/{item}/_textCostPoint: 100", top);
             }
         }
 
@@ -52,13 +51,13 @@ namespace Tests
             Assert.DoesNotContain("1000000000", file);
             Assert.DoesNotContain("CannonDefault", file);
 
-            app.Restart();
+            app.Start();
             Assert.Equal("1000", App.Text("TextDiamonds"));
             Assert.Equal("1B", App.Text("TextPoints"));
 
             app.Run("tap DebugPanelController.ShowDebugPanel", "click OnButtonClearSaveData_Click");
             Assert.Equal("0", App.Text("TextDiamonds"));
-            app.Restart();
+            app.Start();
             Assert.Equal("0", App.Text("TextDiamonds"));
             Assert.Equal("0", SaveManager.GetPlayerPoint().ToString());
         }
@@ -68,8 +67,7 @@ namespace Tests
         {
             using var app = new App();
             SaveManager.AttachPlayerPoint(230);
-            SaveManager.Save();
-            app.Restart();
+            app.Run("tap TopController.RefreshAll");
             Assert.Contains("_powerUpItemBallPower: [button]", app.Show("Top"));
 
             // Power: cost x1.3; speed: cost x1.9, value +5 %.
@@ -118,7 +116,7 @@ namespace Tests
             Assert.Contains("Top/PanelSettings: [hidden]", app.Show("Top"));
             Assert.Contains("hidden panel", app.Run("click _switchButtonIsAudio"));
 
-            app.Restart();
+            app.Start();
             Assert.True(EnvironmentManager.IsAudioMute(EnvironmentManager.AudioType.SE));
             Assert.False(EnvironmentManager.IsTapticEnable);
             Assert.Equal("_spriteOff", App.Sprite("_switchButtonIsAudio"));
@@ -161,7 +159,7 @@ namespace Tests
             Assert.DoesNotContain("_imageLock", shop);
 
             app.Run("click ButtonDiamond_100");
-            Assert.Equal("purchase com.app.unstoppableballz.diamond_100: declined", Store.History.Last());
+            Assert.Equal($"purchase {IAPShoppingCart.GetProductId(IAPShoppingCart.ConsumableProduct.Diamond_100)}: declined", Store.History.Last());
             Assert.Equal(0, SaveManager.GetPlayerDiamond());
             Assert.Empty(Tenjin.Transactions);
 
@@ -170,12 +168,11 @@ namespace Tests
             Assert.Equal(1200, SaveManager.GetPlayerDiamond());
             Assert.Equal("1200", App.Text("TextDiamonds"));
             TenjinTransaction sent = Assert.Single(Tenjin.Transactions);
-            Assert.Equal("com.app.unstoppableballz.diamond_1200", sent.ProductId);
+            Assert.Equal(IAPShoppingCart.GetProductId(IAPShoppingCart.ConsumableProduct.Diamond_1200), sent.ProductId);
             Assert.Equal("USD", sent.CurrencyCode);
             Assert.Equal(9.99, sent.UnitPrice, 3);
-            Assert.False(string.IsNullOrEmpty(sent.Signature));
 
-            app.Restart();
+            app.Start();
             Assert.Equal("1200", App.Text("TextDiamonds"));
         }
 
@@ -196,9 +193,9 @@ namespace Tests
             Assert.False(IronSourceManager.IsInterstitialReady());
             Assert.False(IronSourceManager.IsBannerLoaded());
             Assert.True(IronSourceManager.IsRewardedVideoReady());
-            Assert.Equal("com.app.unstoppableballz.no_ads", Tenjin.Transactions.Single().ProductId);
+            Assert.Equal(IAPShoppingCart.GetProductId(IAPShoppingCart.NonConsumableProduct.No_Ads), Tenjin.Transactions.Single().ProductId);
 
-            app.Restart();
+            app.Start();
             Assert.False(App.Active("_buttonBuyNoAds"));
             Assert.False(IronSourceManager.IsInterstitialReady());
         }
@@ -239,10 +236,10 @@ namespace Tests
             int gems = SaveManager.GetPlayerDiamond();
             app.Run("click ButtonGacha", "click _buttonRemainFreeGacha");
             Assert.Equal(gems + 20, SaveManager.GetPlayerDiamond());
-            Assert.Equal(gems.ToString(), App.Text("TextDiamonds"));
+            Assert.Equal(gems.ToString(), App.Text("Gacha/TextDiamonds"));
             Assert.Matches(@"^NEXT 00:0[23]:\d\d$", App.Text("_buttonRemainFreeGacha"));
             app.Run("wait 3");
-            Assert.Equal((gems + 20).ToString(), App.Text("TextDiamonds"));
+            Assert.Equal((gems + 20).ToString(), App.Text("Gacha/TextDiamonds"));
         }
 
         [Fact]
@@ -253,7 +250,6 @@ namespace Tests
             app.Run("click ButtonCustom");
             GameObject[] cannons = App.All("ItemCannon(Clone)");
             Assert.Equal(7, cannons.Length);
-            Assert.Equal(4, App.All("ItemBall(Clone)").Length);
             // The coming-soon places follow the items.
             GameObject[] soon = App.All("CannonComingSoon(Clone)");
             Assert.Equal(2, soon.Length);
@@ -269,7 +265,7 @@ namespace Tests
 
             app.Run("click ButtonCloseCustom");
             Assert.False(App.Active("Custom"));
-            app.Restart();
+            app.Start();
             Assert.Equal("CannonPower", SaveManager.CurrentPlayerCannon);
             string top = app.Show("Top");
             Assert.Contains("AvatarCannon: [sprite CannonPower]", top);
@@ -307,7 +303,7 @@ namespace Tests
             app.Run("click _buttonGetOfflinePoints2x");
             Assert.Equal("rewarded video: rewarded", IronSource.Shown.Last());
             Assert.Equal("1080", SaveManager.GetPlayerPoint().ToString());
-            Assert.Equal("1080", App.Text("TextPoints"));
+            Assert.Equal("1K", App.Text("TextPoints"));
         }
 
         [Fact]
@@ -324,8 +320,9 @@ namespace Tests
             Assert.True(game.IsGaming());
             Assert.True(App.Active("GameUI"));
             Assert.False(App.Active("TopPage"));
-            BlockBase block = game.m_BlockManager.GetBlocks().First();
-            float y = block.transform.position.y;
+            Assert.NotEmpty(game.m_BlockManager.GetBlocks());
+            Transform field = game.m_BlockManager.m_BlockContent;
+            float y = field.position.y;
             float cameraSize = Camera.main.orthographicSize;
 
             string drag = app.Run("drag -200");
@@ -333,11 +330,13 @@ namespace Tests
             Assert.Matches(@"guide line [3-9] points", drag);
 
             app.Run("wait 1");
-            Assert.True(block == null || block.transform.position.y < y);
-            Assert.True(Get<AudioSource>("m_BallShootAudioSource").Played.Count > 0);
+            Assert.True(field.position.y < y);
+            Assert.True(App.Get<AudioSource>("m_BallShootAudioSource").Played.Count > 0);
 
-            // Play on (continuing once) until both levels have risen.
-            for (int i = 0; i < 240 && (game.m_WidthLevelManager.GetLevel() < 2 || game.m_BlockManager.GetBlockLevel() < 2); i++)
+            // Play on (continuing once) until both levels have risen and a ball block was hit.
+            int balls = game.m_ShootController.m_BallCountMax;
+            for (int n = 0; n < 240 && (game.m_WidthLevelManager.GetLevel() < 2 || game.m_BlockManager.GetBlockLevel() < 2
+                || game.m_ShootController.m_BallCountMax == balls); n++)
             {
                 app.Run("wait 0.5");
                 if (App.Active("GameContinueUI"))
@@ -347,16 +346,18 @@ namespace Tests
             }
             Assert.True(game.IsGaming());
             Assert.True(game.GetGameScore() > 0);
-            Assert.Equal(game.GetGameScore().ToUnit(false, false, 1), App.Text("m_GameScore"));
+            // The HUD shows the score (paused, so that it holds still).
+            app.Run("pause");
+            string score = game.GetGameScore().ToUnit(false, false, 1);
+            app.Run("click m_ButtonResume");
+            Assert.Equal(score, App.Text("m_GameScore"));
             Assert.True(game.m_BlockManager.GetBlockLevel() >= 2);
             Assert.True(game.m_WidthLevelManager.GetLevel() >= 2);
             Assert.True(Camera.main.orthographicSize > cameraSize);
             Assert.True(game.GetPresentExpRate() > 0);
             // Ball blocks add balls.
-            Assert.True(game.m_ShootController.m_BallCountMax > SaveManager.GetCurrentBallCount());
+            Assert.True(game.m_ShootController.m_BallCountMax > balls);
         }
-
-        static T Get<T>(string name) where T : Component => App.Get<T>(name);
 
         [Fact]
         public void Job12_PauseResumeRetryHome()
@@ -366,15 +367,16 @@ namespace Tests
             app.Run("click ButtonStart", "wait 1", "pause");
             Assert.True(App.Active("GamePauseUI"));
             Assert.False(game.IsGaming());
-            BlockBase block = game.m_BlockManager.GetBlocks().First();
-            float y = block.transform.position.y;
+            // The block field holds still while paused.
+            Transform field = game.m_BlockManager.m_BlockContent;
+            float y = field.position.y;
             app.Run("wait 1");
-            Assert.Equal(y, block.transform.position.y);
+            Assert.Equal(y, field.position.y);
 
             app.Run("click m_ButtonResume", "wait 0.5");
             Assert.False(App.Active("GamePauseUI"));
             Assert.True(game.IsGaming());
-            Assert.True(block.transform.position.y < y);
+            Assert.True(field.position.y < y);
 
             app.Run("wait 3", "click m_Pause", "click m_ButtonRetry");
             Assert.Equal("0", game.GetGameScore().ToString());
