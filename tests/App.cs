@@ -18,7 +18,7 @@ namespace Tests
     /// </summary>
     public sealed class App : IDisposable
     {
-        public readonly string DataDir = Directory.CreateTempSubdirectory("ballz-test-").FullName;
+        public readonly string DataDir = Directory.CreateTempSubdirectory("game-test-").FullName;
 
         /// <summary>What the app printed while starting (Debug.Log and print).</summary>
         public string StartLog;
