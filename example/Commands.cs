@@ -20,7 +20,7 @@ namespace Example
     public static class Commands
     {
         public const string Help =
-            "tap Type.Method [args]  call a public method on the scene's component of that type (or a static one), run a frame\n" +
+            "tap Type.Method [args]  call a public method on the scene's component of that type (or a plain game class's static one), run a frame\n" +
             "click NAME [N]          press the Button on the (N-th) active object named NAME, run a frame\n" +
             "input NAME VALUE        type into the InputField, or set the Slider or Dropdown, named NAME\n" +
             "drag PIXELS             hold mouse button 0 and move it PIXELS along x, then let go\n" +
@@ -165,9 +165,12 @@ namespace Example
         {
             int dot = target.LastIndexOf('.');
             string typeName = dot > 0 ? target.Substring(0, dot) : target, name = target.Substring(dot + 1);
-            Type type = new[] { typeof(GameMediator).Assembly, typeof(GameObject).Assembly }.SelectMany(a => a.GetTypes())
+            // The game's own types only: a scene component's instance methods, or a plain class's
+            // static ones (MLManager); neither the stand-ins nor a component's statics (no grants).
+            Type type = typeof(GameMediator).Assembly.GetTypes()
                 .FirstOrDefault(t => t.IsPublic && (t.Name == typeName || t.FullName == typeName));
-            MethodInfo method = type?.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+            BindingFlags kind = typeof(Component).IsAssignableFrom(type) ? BindingFlags.Instance : BindingFlags.Static;
+            MethodInfo method = type?.GetMethods(BindingFlags.Public | kind)
                 .Where(m => m.Name == name && m.GetParameters().Length >= args.Length && m.GetParameters().Count(p => !p.IsOptional) <= args.Length)
                 .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
             object instance = method == null || method.IsStatic ? null : FindComponent(type);
