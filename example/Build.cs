@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
@@ -174,10 +173,7 @@ namespace Example
                 {
                     if (f.IsPublic || f.IsDefined(typeof(SerializeField)))
                     {
-                        if (!f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly)
-                        {
-                            yield return f;
-                        }
+                        yield return f;
                     }
                 }
             }
@@ -185,9 +181,9 @@ namespace Example
 
         /// <summary>
         /// The editor's part for what is left: each null serialized field of a script (public or
-        /// [SerializeField]) of a GameObject or component type, or an array of them, gets a plain child
-        /// named after the field with that component (one element for arrays); a null Sprite gets a
-        /// blank sprite of the field's name, a null UnityEvent an empty one. New children are filled too.
+        /// [SerializeField]) of a component type, or an array of them, gets a plain child named after
+        /// the field with that component (one element for arrays); a null Sprite gets a blank sprite of
+        /// the field's name. New children are filled too.
         /// </summary>
         public static void Fill(GameObject root)
         {
@@ -196,7 +192,7 @@ namespace Example
             while (queue.Count > 0)
             {
                 Component c = queue.Dequeue();
-                if (c == null || c.GetType().Assembly != scripts)
+                if (c.GetType().Assembly != scripts)
                 {
                     continue;
                 }
@@ -218,17 +214,13 @@ namespace Example
                     {
                         f.SetValue(c, Sprite(f.Name));
                     }
-                    else if (typeof(UnityEventBase).IsAssignableFrom(ft) && value == null && !ft.IsAbstract)
-                    {
-                        f.SetValue(c, Activator.CreateInstance(ft));
-                    }
                 }
             }
         }
 
         static bool Makeable(Type t)
         {
-            return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
+            return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract;
         }
 
         static object Make(Type t, string name, Component owner, Queue<Component> queue)
@@ -237,10 +229,6 @@ namespace Example
             if (owner.transform is RectTransform)
             {
                 go.AddComponent<RectTransform>();
-            }
-            if (t == typeof(GameObject))
-            {
-                return go;
             }
             if (t == typeof(Transform) || t == typeof(RectTransform))
             {
@@ -256,12 +244,12 @@ namespace Example
         #region Assets
 
         /// <summary>
-        /// A settings asset: its ScriptableObject filled from src/UnityGame/Obrarex/Settings/NAME.json.
+        /// A settings asset: its ScriptableObject filled from src/UnityGame/Obrarex/Settings/TYPE.json.
         /// </summary>
-        public static T Settings<T>(string name = null) where T : ScriptableObject
+        public static T Settings<T>() where T : ScriptableObject
         {
             var asset = ScriptableObject.CreateInstance<T>();
-            asset.name = name ?? typeof(T).Name;
+            asset.name = typeof(T).Name;
             string path = Path.Combine(Application.dataPath, "UnityGame", "Obrarex", "Settings", asset.name + ".json");
             JsonUtility.FromJsonOverwrite(File.ReadAllText(path), asset);
             return asset;

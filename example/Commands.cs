@@ -37,7 +37,7 @@ namespace Example
         /// </summary>
         public static bool Run(string line, TextWriter output)
         {
-            string[] args = (line ?? "").Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] args = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             if (args.Length == 0 || args[0].StartsWith("#"))
             {
                 return true;

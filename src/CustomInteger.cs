@@ -77,14 +77,6 @@ public class CustomInteger
     }
 
     /// <summary>
-    /// Without this an int operand would be ambiguous between the CustomInteger and float forms.
-    /// </summary>
-    public static CustomInteger operator *(CustomInteger a, int b)
-    {
-        return new CustomInteger(a._value * b);
-    }
-
-    /// <summary>
     /// The float is taken at its shortest decimal form (1.3f counts as 1.3, not 1.2999999), and the
     /// product is truncated toward zero: 100 * 1.5 = 150, 99 * 1.5 = 148.
     /// </summary>

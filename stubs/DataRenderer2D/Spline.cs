@@ -12,25 +12,13 @@ namespace geniikw.DataRenderer2D
         public struct Point
         {
             public Vector3 position;
-            public Vector3 inTangent;
-            public Vector3 outTangent;
-            public float width;
         }
 
         /// <summary>Two neighbouring points, a segment of the line.</summary>
-        public struct LinePair
-        {
-            public Point start;
-            public Point end;
-        }
+        public struct LinePair { }
 
         /// <summary>Three neighbouring points, a joint of the line.</summary>
-        public struct Triple
-        {
-            public Point previous;
-            public Point current;
-            public Point next;
-        }
+        public struct Triple { }
 
         /// <summary>The points pushed since the last Clear, in order.</summary>
         public List<Point> points = new List<Point>();
@@ -42,19 +30,10 @@ namespace geniikw.DataRenderer2D
 
         public void Push(Vector3 position, Vector3 inTangent, Vector3 outTangent, float width)
         {
-            points.Add(new Point
-            {
-                position = position,
-                inTangent = inTangent,
-                outTangent = outTangent,
-                width = width
-            });
+            points.Add(new Point { position = position });
         }
     }
 
     /// <summary>A mesh vertex of the drawn line.</summary>
-    public struct Vertex
-    {
-        public Vector3 position;
-    }
+    public struct Vertex { }
 }

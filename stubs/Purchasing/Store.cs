@@ -82,11 +82,6 @@ namespace UnityEngine.Purchasing
 
         #region Game
 
-        public static bool IsInitialized
-        {
-            get { return _listener != null; }
-        }
-
         /// <summary>
         /// Reports ready when the catalogue has at least one of the products, else fails with
         /// "NoProductsAvailable" (the listener is not kept and the game may try again).

@@ -63,11 +63,7 @@ public class BaseTenjin
         {
             ProductId = productId,
             CurrencyCode = currencyCode,
-            Quantity = quantity,
-            UnitPrice = unitPrice,
-            TransactionId = transactionId,
-            Receipt = receipt,
-            Signature = signature
+            UnitPrice = unitPrice
         });
         Tenjin.Record("transaction " + productId + " " + currencyCode + " "
             + quantity.ToString(CultureInfo.InvariantCulture) + " "
@@ -81,9 +77,5 @@ public class TenjinTransaction
 {
     public string ProductId;
     public string CurrencyCode;
-    public int Quantity;
     public double UnitPrice;
-    public string TransactionId;
-    public string Receipt;
-    public string Signature;
 }

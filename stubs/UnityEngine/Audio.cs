@@ -10,7 +10,6 @@ namespace UnityEngine
         private bool m_Mute;
         private float m_Volume = 1f;
         private bool m_Loop;
-        private bool m_IsPlaying;
 
         /// <summary>
         /// Every clip played, in order (Play and PlayOneShot), muted or not: a muted source still
@@ -52,14 +51,6 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// True from Play until Stop (clips here have no length, so they do not end by themselves).
-        /// </summary>
-        public bool isPlaying
-        {
-            get { return m_IsPlaying; }
-        }
-
-        /// <summary>
         /// Plays clip from the start.
         /// </summary>
         public void Play()
@@ -68,12 +59,11 @@ namespace UnityEngine
             {
                 return;
             }
-            m_IsPlaying = true;
             Played.Add(m_Clip);
         }
 
         /// <summary>
-        /// Plays the given clip once, over whatever clip is playing; clip and isPlaying are unchanged.
+        /// Plays the given clip once, over whatever clip is playing; clip is unchanged.
         /// </summary>
         public void PlayOneShot(AudioClip clip)
         {
@@ -87,11 +77,6 @@ namespace UnityEngine
                 return;
             }
             Played.Add(clip);
-        }
-
-        public void Stop()
-        {
-            m_IsPlaying = false;
         }
 
         private bool CanPlay(AudioClip clipToPlay)

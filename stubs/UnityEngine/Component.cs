@@ -23,11 +23,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-
-        public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
 
         /// Per-frame work of stand-in components (Animator); called for live, active, enabled ones.
         protected internal virtual void EngineUpdate() { }
@@ -89,8 +85,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public void StopCoroutine(Coroutine routine) => routine?.Stop();
 
         public void StopAllCoroutines()
         {

@@ -194,16 +194,7 @@ namespace UnityEngine
             }
         }
 
-        public static void RunSeconds(float seconds)
-        {
-            int frames = (int)Math.Round(seconds / FrameTime);
-            for (int i = 0; i < frames; i++)
-            {
-                Step();
-            }
-        }
-
-        /// Input for the next frames; button down and up are the edges seen by the next Step.
+        /// Input for the next frames, seen from the next Step.
         public static void SetMouse(Vector3 position, bool held)
         {
             Input.mousePositionNext = position;
@@ -224,43 +215,6 @@ namespace UnityEngine
 
         /// Live root objects (scene and DontDestroyOnLoad), active or not, in creation order.
         public static List<GameObject> Roots => objects.Where(go => !go.destroyed && !go.prefab && go.transform.parentRaw is null).ToList();
-
-        /// A live scene object by name, active or not (depth first through the roots).
-        public static GameObject Find(string name) => Find(name, false);
-
-        internal static GameObject Find(string name, bool activeOnly)
-        {
-            foreach (GameObject root in Roots)
-            {
-                GameObject found = FindIn(root.transform, name, activeOnly);
-                if (found is not null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
-        private static GameObject FindIn(Transform t, string name, bool activeOnly)
-        {
-            if (activeOnly && !t.gameObject.activeSelf)
-            {
-                return null;
-            }
-            if (t.gameObject.name == name)
-            {
-                return t.gameObject;
-            }
-            foreach (Transform child in t.children)
-            {
-                GameObject found = FindIn(child, name, activeOnly);
-                if (found is not null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
 
         #endregion
     }

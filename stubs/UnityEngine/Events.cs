@@ -27,23 +27,13 @@ namespace UnityEngine.Events
             m_Calls.Add(call);
         }
 
-        protected void RemoveCall(Delegate call)
-        {
-            m_Calls.RemoveAll(c => c.Equals(call));
-        }
-
         /// <summary>
-        /// The listeners as they are now; a listener added or removed while the event runs
+        /// The listeners as they are now; a listener added while the event runs
         /// takes effect from the next Invoke.
         /// </summary>
         protected Delegate[] GetCalls()
         {
             return m_Calls.ToArray();
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
         }
     }
 
@@ -52,11 +42,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveCall(call);
         }
 
         public void Invoke()
@@ -73,11 +58,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call)
         {
             AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveCall(call);
         }
 
         public void Invoke(T0 arg0)

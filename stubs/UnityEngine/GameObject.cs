@@ -19,8 +19,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, typeof(Transform)) { }
 
         internal GameObject(string name, Type transformType)
@@ -123,7 +121,7 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (Type t in new[] { req.m_Type0, req.m_Type1 })
                 {
                     if (t != null && !t.IsAbstract && GetComponent(t) == null)
                     {
@@ -194,12 +192,6 @@ namespace UnityEngine
                     Engine.Send(c, methodName, value, value != null);
                 }
             }
-        }
-
-        /// A live, active scene object by name.
-        public static GameObject Find(string name)
-        {
-            return Engine.Find(name, true);
         }
     }
 }

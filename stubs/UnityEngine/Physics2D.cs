@@ -116,12 +116,10 @@ namespace UnityEngine
         }
     }
 
-    /// What OnCollisionEnter2D receives: the other object and its collider.
+    /// What OnCollisionEnter2D receives: the other object.
     public sealed class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Collider2D collider { get; internal set; }
-        public Transform transform => gameObject.transform;
     }
 
     public struct ContactFilter2D
@@ -284,8 +282,8 @@ namespace UnityEngine
                     if (now.Add(Key(circle, box, false)) && !contacts.Contains(Key(circle, box, false)))
                     {
                         t.position = pos;
-                        circle.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = box.gameObject, collider = box });
-                        box.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = circle.gameObject, collider = circle });
+                        circle.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = box.gameObject });
+                        box.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = circle.gameObject });
                         pos = t.position;
                         circle.center = (Vector2)pos + shift;
                     }

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public static float deltaTime => Engine.FrameTime;
         public static float fixedDeltaTime => 0.02f;
-        public static float time => (float)Engine.time;
     }
 
     /// Mouse button 0 and the pointer, fed by the host through Engine.SetMouse.
@@ -19,27 +18,21 @@ namespace UnityEngine
         internal static bool heldNext;
         private static Vector3 position;
         private static bool held;
-        private static bool down;
-        private static bool up;
 
         internal static void Reset()
         {
             mousePositionNext = position = Vector3.zero;
-            heldNext = held = down = up = false;
+            heldNext = held = false;
         }
 
         internal static void BeginFrame()
         {
-            down = heldNext && !held;
-            up = !heldNext && held;
             held = heldNext;
             position = mousePositionNext;
         }
 
         public static Vector3 mousePosition => position;
-        public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButton(int button) => button == 0 && held;
-        public static bool GetMouseButtonUp(int button) => button == 0 && up;
     }
 
     public static class Screen

@@ -57,12 +57,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
         public static bool HasKey(string key) => values.ContainsKey(key);
 
-        public static void DeleteKey(string key)
-        {
-            values.Remove(key);
-            Save();
-        }
-
         public static void DeleteAll()
         {
             values.Clear();

@@ -31,8 +31,6 @@ namespace UnityEngine
 
         public Transform root => parentRaw is null ? this : parentRaw.root;
 
-        public int childCount => children.Count;
-
         public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform parent) => SetParent(parent, true);

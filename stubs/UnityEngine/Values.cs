@@ -18,8 +18,6 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b) : this(r, g, b, 1f) { }
-
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color red => new Color(1f, 0f, 0f, 1f);
 
@@ -47,7 +45,6 @@ namespace UnityEngine
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Abs(float f) => SMath.Abs(f);
-        public static int Abs(int i) => SMath.Abs(i);
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
@@ -59,9 +56,6 @@ namespace UnityEngine
     public static class Random
     {
         internal static System.Random rng = new System.Random();
-
-        /// Integer in [min, max); min when max <= min.
-        public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 
         /// Float in [min, max].
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
@@ -83,12 +77,6 @@ namespace UnityEngine
 
         public Vector2 origin;
 
-        public Ray2D(Vector2 origin, Vector2 direction)
-        {
-            this.origin = origin;
-            _direction = direction.normalized;
-        }
-
         public Vector2 direction
         {
             get => _direction;
@@ -102,7 +90,6 @@ namespace UnityEngine
 
         public int value;
 
-        public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int value) => new LayerMask { value = value };
 
         public static int NameToLayer(string layerName) => layerName == null ? -1 : System.Array.IndexOf(Names, layerName);

@@ -49,11 +49,6 @@ namespace UnityGame.Obrarex
         private int m_SafeRowCount;
         private bool m_IsFalling = true;
 
-        public override void Initialize(GameManager gameManager)
-        {
-            base.Initialize(gameManager);
-        }
-
         /// <summary>
         /// Destroys every block and goes back to level 1, row 0, with the field at its start.
         /// </summary>

@@ -17,11 +17,6 @@ namespace UnityGame.Obrarex
         // Every effect made so far (each registers itself from its Initialize).
         private List<EffectDamage> m_EffectDamages = new List<EffectDamage>();
 
-        public override void Initialize(GameManager gameManager)
-        {
-            base.Initialize(gameManager);
-        }
-
         public override void GameSetting()
         {
             ClearEffectDamage();
