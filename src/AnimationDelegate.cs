@@ -7,9 +7,6 @@ using UnityEngine.Events;
 /// </summary>
 public class AnimationDelegate : MonoBehaviour
 {
-    /// <summary>
-    /// The name keeps the callers' spelling ("Animaiton").
-    /// </summary>
     public UnityEvent _eventOnAnimaitonEnd = new UnityEvent();
 
     /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 /// <summary>
 /// Tuning values of the top page, gacha and offline bonus. They are plain settable statics so the
 /// debug panel can show and change them while the game runs; changes are not saved.
-/// The delays are short so every timer can be seen within a short play.
 /// </summary>
 public static class ConstantVars
 {

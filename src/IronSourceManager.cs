@@ -47,7 +47,10 @@ public static class IronSourceManager
 
     public static void LoadInterstitial()
     {
-        if (_isAdDisabled) return;
+        if (_isAdDisabled)
+        {
+            return;
+        }
         IronSource.LoadInterstitial();
     }
 
@@ -62,7 +65,10 @@ public static class IronSourceManager
     /// </summary>
     public static void ShowInterstitial()
     {
-        if (!IsInterstitialReady()) return;
+        if (!IsInterstitialReady())
+        {
+            return;
+        }
         IronSource.ShowInterstitial();
     }
 
@@ -73,7 +79,10 @@ public static class IronSourceManager
 
     static void OnInterstitialClosed()
     {
-        if (_eventOnInterstitialClosed != null) _eventOnInterstitialClosed();
+        if (_eventOnInterstitialClosed != null)
+        {
+            _eventOnInterstitialClosed();
+        }
         LoadInterstitial();
     }
 
@@ -114,12 +123,18 @@ public static class IronSourceManager
     static void OnRewardedVideoRewarded()
     {
         _isRewardedVideoGetRewarded = true;
-        if (_eventOnRewardedVideoGetRewarded != null) _eventOnRewardedVideoGetRewarded();
+        if (_eventOnRewardedVideoGetRewarded != null)
+        {
+            _eventOnRewardedVideoGetRewarded();
+        }
     }
 
     static void OnRewardedVideoClosed()
     {
-        if (_eventOnRewardedVideoClosed != null) _eventOnRewardedVideoClosed();
+        if (_eventOnRewardedVideoClosed != null)
+        {
+            _eventOnRewardedVideoClosed();
+        }
     }
 
     #endregion
@@ -128,7 +143,10 @@ public static class IronSourceManager
 
     public static void LoadBanner(IronSourceBannerPosition position)
     {
-        if (_isAdDisabled) return;
+        if (_isAdDisabled)
+        {
+            return;
+        }
         IronSource.LoadBanner(position);
     }
 
@@ -139,7 +157,10 @@ public static class IronSourceManager
 
     public static void ShowBanner()
     {
-        if (_isAdDisabled) return;
+        if (_isAdDisabled)
+        {
+            return;
+        }
         IronSource.DisplayBanner();
     }
 

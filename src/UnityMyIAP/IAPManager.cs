@@ -24,12 +24,21 @@ namespace UnityMyIAP
         {
             if (_isReady)
             {
-                if (onReady != null) onReady();
+                if (onReady != null)
+                {
+                    onReady();
+                }
                 return;
             }
 
-            if (onReady != null) _onReadyCallbacks.Add(onReady);
-            if (_isStarting) return;
+            if (onReady != null)
+            {
+                _onReadyCallbacks.Add(onReady);
+            }
+            if (_isStarting)
+            {
+                return;
+            }
 
             _isStarting = true;
             List<ProductDefinition> definitions = new List<ProductDefinition>();
@@ -120,7 +129,10 @@ namespace UnityMyIAP
                 bool isKnown = false;
                 foreach (IAPShoppingCart.ConsumableProduct pack in GetConsumableProducts())
                 {
-                    if (productId != IAPShoppingCart.GetProductId(pack)) continue;
+                    if (productId != IAPShoppingCart.GetProductId(pack))
+                    {
+                        continue;
+                    }
 
                     SaveManager.AttachPlayerDiamond(IAPShoppingCart.GetDiamondCount(pack));
                     SaveManager.Save();

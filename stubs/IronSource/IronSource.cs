@@ -65,7 +65,10 @@ public static class IronSource
         }
         _interstitialLoaded = false;
         Record("interstitial");
-        if (InterstitialClosed != null) InterstitialClosed();
+        if (InterstitialClosed != null)
+        {
+            InterstitialClosed();
+        }
     }
 
     #endregion
@@ -89,8 +92,14 @@ public static class IronSource
         bool rewarded = !NextRewardedVideoWithoutReward;
         NextRewardedVideoWithoutReward = false;
         Record(rewarded ? "rewarded video: rewarded" : "rewarded video: no reward");
-        if (rewarded && RewardedVideoRewarded != null) RewardedVideoRewarded();
-        if (RewardedVideoClosed != null) RewardedVideoClosed();
+        if (rewarded && RewardedVideoRewarded != null)
+        {
+            RewardedVideoRewarded();
+        }
+        if (RewardedVideoClosed != null)
+        {
+            RewardedVideoClosed();
+        }
     }
 
     #endregion

@@ -175,7 +175,10 @@ namespace UnityEngine.Purchasing
             if (_listener == null)
             {
                 History.Add("restore: store not ready");
-                if (onDone != null) onDone(false);
+                if (onDone != null)
+                {
+                    onDone(false);
+                }
                 return;
             }
 
@@ -196,7 +199,10 @@ namespace UnityEngine.Purchasing
             {
                 History.Add("restore: nothing to restore");
             }
-            if (onDone != null) onDone(restoredAny);
+            if (onDone != null)
+            {
+                onDone(restoredAny);
+            }
         }
 
         #endregion

@@ -1,3 +1,4 @@
+// The Simple Android Notifications plugin's own NotificationIcon enum, moved unchanged from src/Assets/SimpleAndroidNotifications/.
 namespace Assets.SimpleAndroidNotifications
 {
     /// <summary>

@@ -85,14 +85,8 @@ namespace UnityEngine.UI
             set { m_FillAmount = value < 0f ? 0f : (value > 1f ? 1f : value); }
         }
 
-        /// <summary>
-        /// How many times SetNativeSize ran (there are no pixel sizes to apply here).
-        /// </summary>
-        public int SetNativeSizeCount { get; private set; }
-
         public void SetNativeSize()
         {
-            SetNativeSizeCount++;
         }
     }
 
