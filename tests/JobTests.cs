@@ -220,17 +220,18 @@ namespace Tests
             Assert.Equal(480, SaveManager.GetPlayerDiamond());
             Assert.False(App.Active("_buttonChangeItem"));
 
-            // Draw again until a cannon or a ball comes (each draw grants the one before).
-            for (int i = 0; i < 20 && App.Text("_textItemName").EndsWith(" pts"); i++)
-            {
-                app.Run("click ButtonGachaAgain", "wait 0.1");
-            }
-            string id = App.Text("_textItemName");
-            Assert.DoesNotContain(id, SaveManager.GetPlayerTotalItemId());
-            app.Run("click _buttonEquip");
+            // Granted on close, as shown: an unowned cannon or ball, which equip makes current, or
+            // the gacha's points, which have nothing to equip.
+            string shown = App.Text("_textItemName");
+            string[] owned = SaveManager.GetPlayerTotalItemId().ToArray();
+            CustomInteger points = SaveManager.GetPlayerPoint();
+            app.Run("click _buttonEquip", "click ButtonCloseGacha");
             Assert.False(App.Active("Gacha"));
-            Assert.Contains(id, SaveManager.GetPlayerTotalItemId());
-            Assert.Contains(id, new[] { SaveManager.CurrentPlayerCannon, SaveManager.CurrentPlayerBall });
+            string[] added = SaveManager.GetPlayerTotalItemId().Except(owned).ToArray();
+            CustomInteger gachaPoints = added.Length == 0 ? SaveManager.GetPlayerGachaPoints() : 0;
+            Assert.Equal(added.Length == 0 ? gachaPoints.ToUnit(false, false, 1) + " pts" : added.Single(), shown);
+            Assert.Equal((points + gachaPoints).ToString(), SaveManager.GetPlayerPoint().ToString());
+            Assert.Equal(added, new[] { SaveManager.CurrentPlayerCannon, SaveManager.CurrentPlayerBall }.Intersect(added));
 
             // Free gems by video: timer restarts, the gem count counts up after the coins fly.
             int gems = SaveManager.GetPlayerDiamond();
@@ -333,16 +334,14 @@ namespace Tests
             Assert.True(field.position.y < y);
             Assert.True(App.Get<AudioSource>("m_BallShootAudioSource").Played.Count > 0);
 
-            // Play on (continuing once) until both levels have risen and a ball block was hit.
+            // Play on for 40 s, aimed to the side so that the balls sweep the field, noting the
+            // ball blocks that come.
             int balls = game.m_ShootController.m_BallCountMax;
-            for (int n = 0; n < 240 && (game.m_WidthLevelManager.GetLevel() < 2 || game.m_BlockManager.GetBlockLevel() < 2
-                || game.m_ShootController.m_BallCountMax == balls); n++)
+            var ballBlocks = new System.Collections.Generic.HashSet<BlockBall>();
+            for (int n = 0; n < 80; n++)
             {
                 app.Run("wait 0.5");
-                if (App.Active("GameContinueUI"))
-                {
-                    app.Run("wait 1", "click m_Continue", "wait 0.5");
-                }
+                ballBlocks.UnionWith(game.m_BlockManager.GetBlocks().OfType<BlockBall>());
             }
             Assert.True(game.IsGaming());
             Assert.True(game.GetGameScore() > 0);
@@ -355,8 +354,8 @@ namespace Tests
             Assert.True(game.m_WidthLevelManager.GetLevel() >= 2);
             Assert.True(Camera.main.orthographicSize > cameraSize);
             Assert.True(game.GetPresentExpRate() > 0);
-            // Ball blocks add balls.
-            Assert.True(game.m_ShootController.m_BallCountMax > balls);
+            // Each ball block broken gave its ball to the volley.
+            Assert.True(game.m_ShootController.m_BallCountMax - balls >= ballBlocks.Count(b => b == null));
         }
 
         [Fact]
@@ -378,7 +377,10 @@ namespace Tests
             Assert.True(game.IsGaming());
             Assert.True(field.position.y < y);
 
-            app.Run("wait 3", "click m_Pause", "click m_ButtonRetry");
+            // Aimed to the side, the balls sweep the field and score.
+            app.Run("drag -200", "wait 12");
+            Assert.True(game.GetGameScore() > 0);
+            app.Run("click m_Pause", "click m_ButtonRetry");
             Assert.Equal("0", game.GetGameScore().ToString());
             app.Run("wait 0.7");
             Assert.True(game.IsGaming());

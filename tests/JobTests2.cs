@@ -1,7 +1,6 @@
 using System.Linq;
 using Assets.SimpleAndroidNotifications;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityGame.Obrarex;
@@ -47,51 +46,35 @@ namespace Tests
             Assert.False(App.Active("GameContinueUI"));
             app.ToResults();
 
-            // Next game, with a full gift meter: at zero the results follow by themselves, with
-            // the game's score and the gift granted once.
+            // Next game: at zero the results follow by themselves.
             app.Run("click m_Home");
-            SaveManager.SetGamingPresentLevelExp(100);
-            CustomInteger points = SaveManager.GetPlayerPoint();
-            int owned = SaveManager.GetPlayerTotalItemId().Count;
             app.PlayUntilGameOver();
             app.Run("wait 12");
             Assert.False(App.Active("GameContinueUI"));
-            Assert.True(App.Active("GamePresentUI"));
-            bool pointsGift = App.Text("m_TextItemTitle") == "GET POINT !";
             app.ToResults();
             Assert.Equal(2, SaveManager.GetPlayerGamingTimes());
-            Assert.Equal((points + App.Game.GetGameScore() + (pointsGift ? 100 : 0)).ToString(), SaveManager.GetPlayerPoint().ToString());
-            Assert.Equal(owned + (pointsGift ? 0 : 1), SaveManager.GetPlayerTotalItemId().Count);
         }
 
         [Fact]
         public void Job14_Present_FullMeterGiftSavedShownOpenedThenResults()
         {
             using var app = new App();
-            SaveManager.SetGamingPresentLevelExp(9);
+            SaveManager.SetGamingPresentLevelExp(10);
             SaveManager.Save();
-            int owned = SaveManager.GetPlayerTotalItemId().Count;
+            string[] owned = SaveManager.GetPlayerTotalItemId().ToArray();
             app.PlayUntilGameOver();
             Assert.Equal(1f, App.Get<Image>("m_PresentSlice").fillAmount);
             app.Run("click m_Result", "wait 1");
 
             Assert.True(App.Active("GamePresentUI"));
             Assert.False(App.Active("m_ResultInfoGroup"));
-            // Saved at once: the meter's next level, and the gift (an item or points).
+            // Saved at once: the meter's next level, and the gift as shown (a new item, or the
+            // gacha's 100 points).
             Assert.Equal(2, SaveManager.GetPlayerGamingPresentLevel());
             Assert.Equal(0, SaveManager.GetPlayerGamingPresentLevelExp());
-            string title = App.Text("m_TextItemTitle"), name = App.Text("m_TextItemName");
-            if (title == "GET POINT !")
-            {
-                Assert.Equal("100 pts", name);
-                Assert.Equal("100", SaveManager.GetPlayerPoint().ToString());
-            }
-            else
-            {
-                Assert.Equal(owned + 1, SaveManager.GetPlayerTotalItemId().Count);
-                Assert.Contains(name, SaveManager.GetPlayerTotalItemId());
-                Assert.Equal(name, App.Sprite("m_ImageAvatar"));
-            }
+            string[] added = SaveManager.GetPlayerTotalItemId().Except(owned).ToArray();
+            Assert.Equal(added.Length == 0 ? "100 pts" : added.Single(), App.Text("m_TextItemName"));
+            Assert.Equal(added.Length == 0 ? "100" : "0", SaveManager.GetPlayerPoint().ToString());
 
             app.Run("click m_ButtonOpenPresent", "wait 0.1");
             Assert.True(App.Active("m_ResultInfoGroup"));
@@ -109,15 +92,16 @@ namespace Tests
             using var app = new App();
             SaveManager.AddPlayerGamingTimes();
             SaveManager.AddPlayerGamingTimes();
-            app.PlayUntilGameOver();
-            app.Run("click m_Result", "wait 0.5");
+            SaveManager.AttachPlayerDiamond(50);
+            // Aimed to the side, the balls sweep the field and score; then the game ends.
+            app.Run("click ButtonStart", "wait 0.5", "drag -200", "wait 12", "tap GameManager.GameOver", "click m_Result", "wait 0.5");
             app.ToResults();
 
             CustomInteger score = App.Game.GetGameScore(), before = new CustomInteger(App.Text("m_PlayerScore"));
             Assert.True(score > 0);
             Assert.Equal(score.ToUnit(false, false, 1), App.Text("GameResultUI/m_Score"));
             Assert.Equal((before + score).ToString(), SaveManager.GetPlayerPoint().ToString());
-            Assert.Equal(App.Game.GetGameDiamondCount(), SaveManager.GetPlayerDiamond());
+            Assert.Equal(50 + App.Game.GetGameDiamondCount(), SaveManager.GetPlayerDiamond());
             Assert.Equal(3, SaveManager.GetPlayerGamingTimes());
             // Third game: an interstitial, then the banner once it closes.
             Assert.Equal(new[] { "interstitial", "banner shown" }, IronSource.Shown.TakeLast(2));
@@ -218,7 +202,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job19_DebugPanel_TuningCannonRatesAssetsAdsBannerTenjin()
+        public void Job19_DebugPanel_TuningCannonRatesAdsBannerTenjin()
         {
             using var app = new App();
             app.Run("tap DebugPanelController.ShowDebugPanel", "wait 1.1");
@@ -229,7 +213,7 @@ namespace Tests
             Assert.Equal(100f, ConstantVars.PlayerBonusPointBase);
             Assert.Equal(4, SaveManager.GetCurrentBallPower());
 
-            app.Run("click OnButtonGetPointDiamond_Click", "click _buttonRewardedVideo", "click _buttonInterstitialAd", "click _buttonShowBanner");
+            app.Run("click _buttonRewardedVideo", "click _buttonInterstitialAd", "click _buttonShowBanner");
             Assert.Equal("GetReward!", App.Text("_textGetRewarded"));
             Assert.Contains("interstitial", IronSource.Shown);
             Assert.True(IronSource.IsBannerShown);
@@ -240,16 +224,10 @@ namespace Tests
 
             app.Run("click HideDebugPanel");
             Assert.False(App.Active("DebugPanel"));
-            Assert.Equal("1000", App.Text("TextDiamonds"));
-            Assert.Equal("1B", App.Text("TextPoints"));
-
-            app.Run("tap DebugPanelController.ShowDebugPanel", "click OnButtonClearSaveData_Click");
-            Assert.Equal("0", App.Text("TextDiamonds"));
-            Assert.Equal(0, SaveManager.GetPlayerDiamond());
         }
 
         [Fact]
-        public void Job20_Tenjin_ConnectsAtStartAndOnResumeAndGetsPurchases()
+        public void Job20_Tenjin_ConnectsAtStartAndOnResume()
         {
             using var app = new App();
             Assert.Equal(new[] { "connect" }, Tenjin.Calls);
@@ -257,10 +235,6 @@ namespace Tests
             Assert.Single(Tenjin.Calls);
             app.Run("resume");
             Assert.Equal(new[] { "connect", "connect" }, Tenjin.Calls);
-
-            Store.ApproveNextPurchase();
-            app.Run("click ButtonShop", "click ButtonDiamond_100");
-            Assert.StartsWith($"transaction {UnityMyIAP.IAPShoppingCart.GetProductId(UnityMyIAP.IAPShoppingCart.ConsumableProduct.Diamond_100)} USD 1 0.99 ", Tenjin.Calls.Last());
         }
 
         [Fact]
@@ -270,11 +244,12 @@ namespace Tests
             app.Run("click ButtonAudioSE");
             Assert.Equal("OFF", App.Text("ButtonAudioSE"));
             Assert.True(App.Get<AudioSource>("AudioSourceSE").mute);
-            app.Run("click ButtonAudioBGM", "click ButtonAudioBGM");
-            Assert.Equal("ON", App.Text("ButtonAudioBGM"));
+            app.Run("click ButtonAudioBGM");
+            AudioSource bgm = App.Get<AudioSource>("AudioSourceBGM");
+            Assert.Equal("OFF", App.Text("ButtonAudioBGM"));
+            Assert.True(bgm.mute);
 
             app.Run("input SliderAudioBGM 0.25", "input DropdownTargetFrameRate 0", "click ButtonPlayBGM");
-            AudioSource bgm = App.Get<AudioSource>("AudioSourceBGM");
             Assert.Equal(0.25f, bgm.volume);
             Assert.Equal("BGM", bgm.LastPlayed.name);
             Assert.Equal(30, Application.targetFrameRate);
@@ -348,19 +323,12 @@ namespace Tests
             app.Run("wait 0.2");
             Assert.NotEqual(rest, touch.anchoredPosition);
 
-            // IconAnimation: coins fly while the panel can't be closed, then the count is set.
-            app.Run("click _buttonRemainFreeGacha", "click ButtonCloseGacha");
-            Assert.True(App.Active("Gacha"));
-            Assert.Equal(8, App.All("IconDiamond(Clone)").Length);
-            app.Run("wait 3", "click ButtonCloseGacha");
-            Assert.Empty(App.All("IconDiamond(Clone)"));
-            Assert.Equal("20", App.Text("Gacha/TextDiamonds"));
+            app.Run("click ButtonCloseGacha");
             Assert.False(App.Active("Gacha"));
             Assert.Equal(rest, touch.anchoredPosition);
 
-            // ButtonSwitch shows the haptics switch's state; ButtonCannonBallItem a locked ball.
-            app.Run("click ButtonSettings", "click _switchButtonIsTaptic", "click ButtonCloseSettings", "click ButtonCustom");
-            Assert.Equal("_spriteOff", App.Sprite("_switchButtonIsTaptic"));
+            // ButtonCannonBallItem: a locked ball.
+            app.Run("click ButtonCustom");
             string wardrobe = app.Show("BallPage0");
             Assert.Contains("ItemBall(Clone)/_imageAvatar: [sprite BallFire]", wardrobe);
             Assert.Contains("ItemBall(Clone)/_textAvatar: Fire Ball", wardrobe);

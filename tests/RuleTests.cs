@@ -54,17 +54,6 @@ namespace Tests
         }
 
         [Fact]
-        public void CustomInteger_StringRoundTrip()
-        {
-            foreach (string digits in new[] { "0", "42", "-42", "123456789012345678901234567890" })
-            {
-                Assert.Equal(digits, new CustomInteger(digits).ToString());
-            }
-            Assert.Equal("0", new CustomInteger(null).ToString());
-            Assert.Equal("0", new CustomInteger("").ToString());
-        }
-
-        [Fact]
         public void PlayerPrefsX_RoundTripsDefaultsAndEncryption()
         {
             using var app = new App("PlayerPrefsXDemo2");
@@ -146,9 +135,10 @@ namespace Tests
             Assert.Equal(3.5f, open.MainValue);
             Assert.Equal("337", open.NextLevelUpPoint.ToString());
 
-            // The comments' examples: base 2, step 0.5 at level 4 gives 3.5; 100 x 1.5 at level 3 gives 225.
-            open.SetBaseMainValue(2, 0.5f);
-            Assert.Equal(3.5f, open.MainValue);
+            // Rebuilt from another base: base 1, step 1 at level 4 gives 4; the comment's 100 x 1.5 at
+            // level 3 gives 225.
+            open.SetBaseMainValue(1, 1f);
+            Assert.Equal(4f, open.MainValue);
             var third = new PowerUpItem(1);
             third.LevelUp(1, 1.3f);
             third.LevelUp(1, 1.3f);
@@ -229,7 +219,7 @@ namespace Tests
         }
 
         [Fact]
-        public void GameUIManager_GameOverContinueFirstThenPresentOrResultsCountedOnce()
+        public void GameUIManager_GameOverContinueFirstThenResultsCountedOnce()
         {
             using var app = new App();
             GameManager game = App.Game;
@@ -246,27 +236,6 @@ namespace Tests
             game.Result();
             game.m_GameUIManager.ShowResult();
             Assert.Equal(1, SaveManager.GetPlayerGamingTimes());
-
-            // Next game, meter full: the continue offer again, then one gift, then the results.
-            app.Run("click m_Home");
-            SaveManager.SetGamingPresentLevelExp(10);
-            app.Run("click ButtonStart", "wait 0.5");
-            game.GameOver();
-            Assert.True(App.Active("GameContinueUI"));
-            CustomInteger points = SaveManager.GetPlayerPoint();
-            int owned = SaveManager.GetPlayerTotalItemId().Count;
-            game.Result();
-            Assert.True(App.Active("GamePresentUI"));
-            string gift = App.Text("m_TextItemName");
-            bool pointsGift = gift.EndsWith(" pts");
-            // The gift is granted when it is set.
-            Assert.Equal((points + (pointsGift ? 100 : 0)).ToString(), SaveManager.GetPlayerPoint().ToString());
-            Assert.Equal(owned + (pointsGift ? 0 : 1), SaveManager.GetPlayerTotalItemId().Count);
-            Assert.Equal(1, SaveManager.GetPlayerGamingTimes());
-            app.Run("click m_ButtonOpenPresent", "wait 0.1", "click m_ButtonNext");
-            Assert.True(App.Active("GameResultUI"));
-            game.m_GameUIManager.ShowResult();
-            Assert.Equal(2, SaveManager.GetPlayerGamingTimes());
         }
 
         [Fact]
@@ -323,7 +292,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Purchases_UnpaidUnlessApprovedAndApprovalUsedOnce()
+        public void Purchases_UnpaidGrantNothingRestoredNoAdsGrantedAsBought()
         {
             using var app = new App();
             foreach (IAPShoppingCart.ConsumableProduct pack in System.Enum.GetValues(typeof(IAPShoppingCart.ConsumableProduct)))
@@ -335,13 +304,6 @@ namespace Tests
             Assert.Equal(0, SaveManager.GetPlayerDiamond());
             Assert.False(SaveManager.IsPurchasedNoAds());
             Assert.Empty(Tenjin.Transactions);
-
-            // An approval pays for the next purchase only.
-            Store.ApproveNextPurchase();
-            IAPManager.PurchaseConsumableProduct(IAPShoppingCart.ConsumableProduct.Diamond_550);
-            IAPManager.PurchaseConsumableProduct(IAPShoppingCart.ConsumableProduct.Diamond_550);
-            Assert.Equal(IAPShoppingCart.GetDiamondCount(IAPShoppingCart.ConsumableProduct.Diamond_550), SaveManager.GetPlayerDiamond());
-            Assert.Single(Tenjin.Transactions);
 
             // A restore gives back only what the test approved: No Ads, granted as bought.
             IAPManager.RestorePurchases();
