@@ -93,6 +93,11 @@ namespace Tests
             SaveManager.AddPlayerGamingTimes();
             SaveManager.AddPlayerGamingTimes();
             SaveManager.AttachPlayerDiamond(50);
+            // The gift meter at its top level (60 exp), out of reach in this short game.
+            for (int i = 1; i < 10; i++)
+            {
+                SaveManager.AddGamingPresentLevel();
+            }
             // Aimed to the side, the balls sweep the field and score; then the game ends.
             app.Run("click ButtonStart", "wait 0.5", "drag -200", "wait 12", "tap GameManager.GameOver", "click m_Result", "wait 0.5");
             app.ToResults();
