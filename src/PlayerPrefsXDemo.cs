@@ -13,7 +13,7 @@ public class PlayerPrefsXDemo : MonoBehaviour
 		print(PlayerPrefsX.GetString("TestString", "777"));
 
 		PlayerPrefsX.SetClass<Test>("TestClass", new Test());
-		Test ddd = PlayerPrefsX.GetClass<Test>("Test1");   
+		Test ddd = PlayerPrefsX.GetClass<Test>("TestClass");   
 		print(ddd.test1);
 		print(ddd.test2);
 		print(ddd.test3);

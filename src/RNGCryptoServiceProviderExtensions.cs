@@ -23,7 +23,7 @@ public static class RNGCryptoServiceProviderExtensions
     {
         rngp.GetBytes(rb);
         int value = BitConverter.ToInt32(rb, 0);
-        return Math.Abs(value);
+        return value & int.MaxValue;
     }
 
     /// <summary>

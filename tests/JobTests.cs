@@ -356,6 +356,14 @@ namespace Tests
             Assert.True(game.GetPresentExpRate() > 0);
             // Each ball block broken gave its ball to the volley.
             Assert.True(game.m_ShootController.m_BallCountMax - balls >= ballBlocks.Count(b => b == null));
+
+            // A bomb or a laser plays its clip once over its display time.
+            foreach ((EffectDamage.EffectType type, float time) in new[] { (EffectDamage.EffectType.Bomb, game.m_BombDisplayTime), (EffectDamage.EffectType.Laser, game.m_LaserDisplayTime) })
+            {
+                int id = game.FireEffectDamage(type, LaserType.Horizontal, Vector2.zero);
+                EffectDamage effect = game.m_EffectContent.gameObject.GetComponentsInChildren<EffectDamage>().First(e => e.m_InstanceID == id);
+                Assert.Equal(effect.m_BasePlayTime / time, effect.m_Animator.speed, 3);
+            }
         }
 
         [Fact]

@@ -51,6 +51,8 @@ namespace Tests
             app.PlayUntilGameOver();
             app.Run("wait 12");
             Assert.False(App.Active("GameContinueUI"));
+            // The results reset the countdown for the next game over.
+            Assert.Equal(10, App.Game.GetCountDownValue());
             app.ToResults();
             Assert.Equal(2, SaveManager.GetPlayerGamingTimes());
         }

@@ -104,9 +104,6 @@ namespace UnityGame.Obrarex
 
                 //初始化
                 ballObject.Initialize(m_GameManager);
-                // The effect type is set only when the ball is first created; reused balls keep
-                // the type they were created with.
-                ballObject.SetEffectType(m_GameManager.m_CannonController.GetCannonSpecialType());
 
                 m_BallList.Add(ballObject);
             }
@@ -114,6 +111,8 @@ namespace UnityGame.Obrarex
             //取得一個球
             Ball ball = m_BallList[0];
             m_BallList.RemoveAt(0);
+            // Every shot takes the cannon's current effect type, reused balls too.
+            ball.SetEffectType(m_GameManager.m_CannonController.GetCannonSpecialType());
 
             m_TempBallList.Add(ball);
 

@@ -147,12 +147,10 @@ namespace UnityGame.Obrarex
                 {
                     int instanceID = info.m_InstanceID;
 
-                    // When this effect ID was already recorded, the collider's own instance ID is
-                    // added as well, so each overlap leaves an entry; RemoveEffectDamageID removes
-                    // one entry per call.
+                    // An effect damages the block once; RemoveEffectDamageID forgets it when it ends.
                     if (m_BombLaserTriggerIDs.Contains(instanceID))
                     {
-                        m_BombLaserTriggerIDs.Add(collision.GetInstanceID());
+                        return;
                     }
                     else
                     {

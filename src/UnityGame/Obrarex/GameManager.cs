@@ -446,10 +446,10 @@ namespace UnityGame.Obrarex
             m_ScoreManager.AddDiamond();
         }
 
-        //倒數計算時間開始
+        //倒數計算時間重設
         public void SetResetCountDown()
         {
-            m_ContinueManager.StartCountDown();
+            m_ContinueManager.ResetCountDown();
         }
 
         public void SetStartCountDown()

@@ -34,7 +34,7 @@ namespace UnityGame.Obrarex
 		{
 			m_PlayTime = m_GameManager.m_LaserDisplayTime;
 			// Stretches the animation to fit the laser display time, as the bomb effect does.
-			m_Animator.speed = m_GameManager.m_LaserDisplayTime / m_BasePlayTime;
+			m_Animator.speed = m_BasePlayTime / m_GameManager.m_LaserDisplayTime;
 
 			base.EffectFire();
 		}
