@@ -10,14 +10,14 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Jobs 13 to 24 of DESIGN.md: the end of a game, prompts, languages, panels and the demo scenes.
+    /// One short test a job: the end of a game, prompts, languages, panels and the demo scenes.
     /// </summary>
-    public class JobTests2
+    public class GameEndPanelsAndDemoTests
     {
         static int CountDown() => int.Parse(App.Text("m_CountDown"));
 
         [Fact]
-        public void Job13_GameOver_ContinueCountsDownVideoContinuesOnceZeroGoesToResults()
+        public void GameOver_ContinueCountsDownVideoContinuesOnceZeroGoesToResults()
         {
             using var app = new App();
             app.PlayUntilGameOver();
@@ -58,7 +58,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job14_Present_FullMeterGiftSavedShownOpenedThenResults()
+        public void Present_FullMeterGiftSavedShownOpenedThenResults()
         {
             using var app = new App();
             SaveManager.SetGamingPresentLevelExp(10);
@@ -89,7 +89,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job15_Results_ScoreSavedRewardOnceInterstitialEveryThirdThenBanner()
+        public void Results_ScoreSavedRewardOnceInterstitialEveryThirdThenBanner()
         {
             using var app = new App();
             SaveManager.AddPlayerGamingTimes();
@@ -125,7 +125,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job16_ReviewPrompt_FifthGameFeelThenReviewOrImproveOpensAddress()
+        public void ReviewPrompt_FifthGameFeelThenReviewOrImproveOpensAddress()
         {
             using var app = new App();
             for (int i = 0; i < 4; i++)
@@ -166,7 +166,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job17_Languages_PromptTextsSizesFontsAndSwitchByIndex()
+        public void Languages_PromptTextsSizesFontsAndSwitchByIndex()
         {
             using var app = new App(language: SystemLanguage.Chinese);
             Assert.Equal(new[] { "English", "繁體中文" }, MLManager.GetLanguagesType());
@@ -198,7 +198,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job18_ReminderNotification_ScheduledWithLocalisedMessage()
+        public void ReminderNotification_ScheduledWithLocalisedMessage()
         {
             using var app = new App(language: SystemLanguage.Chinese);
             PendingNotification reminder = Assert.Single(NotificationManager.Pending);
@@ -209,7 +209,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job19_DebugPanel_TuningCannonRatesAdsBannerTenjin()
+        public void DebugPanel_TuningCannonRatesAdsBannerTenjin()
         {
             using var app = new App();
             app.Run("tap DebugPanelController.ShowDebugPanel", "wait 1.1");
@@ -234,7 +234,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job20_Tenjin_ConnectsAtStartAndOnResume()
+        public void Tenjin_ConnectsAtStartAndOnResume()
         {
             using var app = new App();
             Assert.Equal(new[] { "connect" }, Tenjin.Calls);
@@ -245,7 +245,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job21_EnvironmentManagerDemo_SoundVolumeFrameRateHaptics()
+        public void EnvironmentManagerDemo_SoundVolumeFrameRateHaptics()
         {
             using var app = new App("EnvironmentManagerDemo");
             app.Run("click ButtonAudioSE");
@@ -270,7 +270,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job22_PlayerPrefsXDemos_PrintTheirValuesBack()
+        public void PlayerPrefsXDemos_PrintTheirValuesBack()
         {
             string[] Printed(string scene)
             {
@@ -283,7 +283,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job23_TestChangeLevel_MovesCameraCannonWallsLabelBackground()
+        public void TestChangeLevel_MovesCameraCannonWallsLabelBackground()
         {
             using var app = new App("TestChangeLevel");
             Assert.Equal("Level:1", App.Text("LevelText"));
@@ -306,7 +306,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job24_SmallScripts_WhereTheSceneUsesThem()
+        public void SmallScripts_WhereTheSceneUsesThem()
         {
             using var app = new App();
             // NoAdsController takes itself off the No Ads button; the button stays.

@@ -13,14 +13,14 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// One test per job of DESIGN.md, through the scenes as the program joins them.
+    /// One short test a job: the start, the top page, the shop and play, through the scenes as the program joins them.
     /// </summary>
-    public class JobTests
+    public class StartShopAndPlayTests
     {
         static readonly string[] PowerUps = { "_powerUpItemBallPower", "_powerUpItemBallCount", "_powerUpItemBallSpeed", "_powerUpItemOfflineBonus" };
 
         [Fact]
-        public void Job01_Start_InitStartsServicesThenMainShowsTopPage()
+        public void Start_InitStartsServicesThenMainShowsTopPage()
         {
             using var app = new App();
             Assert.Equal("Main", SceneManager.GetActiveScene().name);
@@ -43,7 +43,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job02_Save_KeptEncryptedAfterRestartAndClearedByDebugPanel()
+        public void Save_KeptEncryptedAfterRestartAndClearedByDebugPanel()
         {
             using var app = new App();
             app.Run("tap DebugPanelController.ShowDebugPanel", "click OnButtonGetPointDiamond_Click", "click HideDebugPanel");
@@ -63,7 +63,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job03_Upgrades_SpendPointsRaiseLevelValueCostAndGreyOut()
+        public void Upgrades_SpendPointsRaiseLevelValueCostAndGreyOut()
         {
             using var app = new App();
             SaveManager.AttachPlayerPoint(230);
@@ -99,7 +99,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job04_Settings_PanelOpensClosesAndSwitchesAreKept()
+        public void Settings_PanelOpensClosesAndSwitchesAreKept()
         {
             using var app = new App();
             Assert.Contains("Top/PanelSettings: [hidden]", app.Show("Top"));
@@ -129,7 +129,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job05_FreePoints_VideoGivesPointsAndRestartsTimer()
+        public void FreePoints_VideoGivesPointsAndRestartsTimer()
         {
             using var app = new App();
             app.Run("click _buttonRemainPlayerPoints");
@@ -148,7 +148,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job06_Shop_PricesThenUnpaidGivesNothingPaidGivesGemsAndTenjin()
+        public void Shop_PricesThenUnpaidGivesNothingPaidGivesGemsAndTenjin()
         {
             using var app = new App();
             app.Run("click ButtonShop");
@@ -177,7 +177,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job07_NoAds_UnpaidOrNothingRestoredChangesNothingPaidStopsAds()
+        public void NoAds_UnpaidOrNothingRestoredChangesNothingPaidStopsAds()
         {
             using var app = new App();
             app.Run("click _buttonBuyNoAds", "click ButtonSettings", "click _buttonRestore");
@@ -201,7 +201,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job08_PrizeDraw_PaysDrawsUnownedGrantsOnCloseEquipRerollFreeGems()
+        public void PrizeDraw_PaysDrawsUnownedGrantsOnCloseEquipRerollFreeGems()
         {
             using var app = new App();
             app.Run("click ButtonGacha", "click _objTouchToOpen");
@@ -244,7 +244,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job09_Wardrobe_ChoosingOwnedItemMovesBorderAndPreviewSavedOnClose()
+        public void Wardrobe_ChoosingOwnedItemMovesBorderAndPreviewSavedOnClose()
         {
             using var app = new App();
             SaveManager.SetNewCannon(ItemFactory.GetTotalCannonTypes().First(c => c._ID == "CannonPower"));
@@ -285,7 +285,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job10_OfflineBonus_PanelAfterDelayCollectOnceOrTwice()
+        public void OfflineBonus_PanelAfterDelayCollectOnceOrTwice()
         {
             using var app = new App();
             Assert.False(App.Active("OfflineBonus"));
@@ -308,7 +308,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job11_Play_CannonTurnsBallsBreakBlocksLevelsRise()
+        public void Play_CannonTurnsBallsBreakBlocksLevelsRise()
         {
             using var app = new App();
             // A stronger ball (power level 5) so that a short game reaches width level 2.
@@ -367,7 +367,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Job12_PauseResumeRetryHome()
+        public void PauseResumeRetryHome()
         {
             using var app = new App();
             GameManager game = App.Game;
