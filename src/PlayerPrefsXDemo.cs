@@ -13,21 +13,21 @@ public class PlayerPrefsXDemo : MonoBehaviour
 		print(PlayerPrefsX.GetString("TestString", "777"));
 
 		PlayerPrefsX.SetClass<Test>("TestClass", new Test());
-		Test ddd = PlayerPrefsX.GetClass<Test>("TestClass");   
-		print(ddd.test1);
-		print(ddd.test2);
-		print(ddd.test3);
-		print(ddd.test4);
+		Test loaded = PlayerPrefsX.GetClass<Test>("TestClass");   
+		print(loaded.test1);
+		print(loaded.test2);
+		print(loaded.test3);
+		print(loaded.test4);
 		// The indexer throws KeyNotFoundException if key 0 is absent.
-		print(ddd.test5[0]);
+		print(loaded.test5[0]);
 
 		PlayerPrefsX.SetClassEncrypt<Test>("TestClassEncrypt", new Test());
-		Test dd = PlayerPrefsX.GetClassDecrypt<Test>("TestClassEncrypt");
-		print(dd.test1);
-		print(dd.test2);
-		print(dd.test3);
-		print(dd.test4);
-		print(dd.test5[0]);
+		Test decrypted = PlayerPrefsX.GetClassDecrypt<Test>("TestClassEncrypt");
+		print(decrypted.test1);
+		print(decrypted.test2);
+		print(decrypted.test3);
+		print(decrypted.test4);
+		print(decrypted.test5[0]);
 	}
 }
 [Serializable]

@@ -4,16 +4,16 @@ public class PlayerPrefsXDemo2 : MonoBehaviour
 {
 	void Start()
 	{
-		TestDynamic Test1 = new TestDynamic();
-		// A fresh instance is saved, not Test1, but both hold the default "456".
+		TestDynamic testDynamic = new TestDynamic();
+		// A fresh instance is saved, not testDynamic, but both hold the default "456".
 		PlayerPrefsX.SetClassEncrypt<TestDynamic>("TestChangeClass", new TestDynamic());
-		Debug.Log(Test1.aaa);
+		Debug.Log(testDynamic.aaa);
 
 		// Reads with a different type under the same key; only aaa shares a field name.
-		TestDynamic2 Test2 = PlayerPrefsX.GetClassDecrypt<TestDynamic2>("TestChangeClass");
-		Debug.Log(Test2.aaa);
-		Debug.Log(Test2.vvv);
-		Debug.Log(Test2.ggg);
+		TestDynamic2 testDynamic2 = PlayerPrefsX.GetClassDecrypt<TestDynamic2>("TestChangeClass");
+		Debug.Log(testDynamic2.aaa);
+		Debug.Log(testDynamic2.vvv);
+		Debug.Log(testDynamic2.ggg);
 	}
 }
 

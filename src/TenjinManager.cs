@@ -62,12 +62,12 @@ public class TenjinManager : UnitySingleton.MonoBehaviourProtectedSingleton<Tenj
     /// </summary>
     public static void SendTestEventPurchased()
     {
-        string proudctId = "com.app.Test.Test.Test",
+        string productId = "com.app.Test.Test.Test",
                currencyCode = "TWD",
                receiptId = "1000000464864946",
                receipt = "MIIVYAYJKoZIhvcNAQcCoIIVUTCCFU0CAQExCzAJBgUrDgMCGgUAMIIFAQYJKoZIhvcNAQcBoIIE8gSCBO4xggTqMAoC";
 
-        CompletedAndroidPurchase(proudctId, currencyCode, 1, 0, receiptId, receipt);
+        CompletedAndroidPurchase(productId, currencyCode, 1, 0, receiptId, receipt);
     }
 
     /// <summary>

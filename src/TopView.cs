@@ -83,25 +83,25 @@ public class TopView : MonoBehaviour
             level, cost);
     }
 
-    public void RefreshPowerItemBallCount(bool isNotActvie, float customValue, int level, CustomInteger cost)
+    public void RefreshPowerItemBallCount(bool isNotActive, float customValue, int level, CustomInteger cost)
     {
-        _powerUpItemBallCount.Refresh(isNotActvie, customValue.ToString(), level, cost);
+        _powerUpItemBallCount.Refresh(isNotActive, customValue.ToString(), level, cost);
     }
 
-    public void RefreshPowerItemBallSpeed(bool isNotActvie, float customValue, int level, CustomInteger cost)
+    public void RefreshPowerItemBallSpeed(bool isNotActive, float customValue, int level, CustomInteger cost)
     {
         customValue *= 100;
         // Speed arrives as a fraction: 0.25 becomes 25 and shows as "25%". The escaped % is
         // literal, so the formatter does not scale it again, and it keeps up to two decimals.
-        _powerUpItemBallSpeed.Refresh(isNotActvie, customValue.ToString("0.##\\%"),
+        _powerUpItemBallSpeed.Refresh(isNotActive, customValue.ToString("0.##\\%"),
             level, cost);
     }
 
-    public void RefreshPowerItemOfflineBonus(bool isNotActvie, float customValue, int level, CustomInteger cost)
+    public void RefreshPowerItemOfflineBonus(bool isNotActive, float customValue, int level, CustomInteger cost)
     {
         customValue *= 100;
         // Same fraction-to-percent display as ball speed: 0.125 shows as "12.5%".
-        _powerUpItemOfflineBonus.Refresh(isNotActvie, customValue.ToString("0.##\\%"),
+        _powerUpItemOfflineBonus.Refresh(isNotActive, customValue.ToString("0.##\\%"),
             level, cost);
     }
 

@@ -43,7 +43,7 @@ namespace UnityGame.Obrarex
 
 		private Vector3 m_upVector = new Vector3(0.0f, 1.0f, 0.0f);
 
-		private int m_Layer_mask;
+		private int m_LayerMask;
 		private List<Vector3> points;
 		public CannonProperty.CannonSpecialType m_CannonSpecialType;
 
@@ -53,11 +53,11 @@ namespace UnityGame.Obrarex
 
 			// The guide line bounces only off colliders on the Wall and ShootLine layers; anything
 			// else is ignored.
-			m_Layer_mask = LayerMask.GetMask("Wall", "ShootLine");
+			m_LayerMask = LayerMask.GetMask("Wall", "ShootLine");
 
 			m_ContactFilter2D = new ContactFilter2D
 			{
-				layerMask = m_Layer_mask,
+				layerMask = m_LayerMask,
 				useLayerMask = true
 			};
 
@@ -176,18 +176,18 @@ namespace UnityGame.Obrarex
 
 				// Two hits are asked for because a ray starting on the wall it just left can hit
 				// that wall again at distance zero.
-				RaycastHit2D[] raycasthit = new RaycastHit2D[2];
-				var hitCount = Physics2D.Raycast(m_Ray.origin, m_Ray.direction, m_ContactFilter2D, raycasthit, 20.0f);
+				RaycastHit2D[] raycastHits = new RaycastHit2D[2];
+				var hitCount = Physics2D.Raycast(m_Ray.origin, m_Ray.direction, m_ContactFilter2D, raycastHits, 20.0f);
 
-				m_RaycastHit = raycasthit[0];
+				m_RaycastHit = raycastHits[0];
 
 				if (hitCount > 1)
 				{
 					// A first hit within 0.1 of the origin is taken as that same wall, and the
 					// second hit is used instead.
-					if (Vector2.Distance(m_Ray.origin, raycasthit[0].point) < 0.1f)
+					if (Vector2.Distance(m_Ray.origin, raycastHits[0].point) < 0.1f)
 					{
-						m_RaycastHit = raycasthit[1];
+						m_RaycastHit = raycastHits[1];
 					}
 				}
 
