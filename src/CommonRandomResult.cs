@@ -74,7 +74,6 @@ public static class CommonRandomResult
 	public static T[] GetRandomResult<T>(Dictionary<T, int> itemWeightys, int resultCount = 1)
 	{
 		Dictionary<T, int> itemSumWeightys = new Dictionary<T, int>();
-		itemSumWeightys = new Dictionary<T, int>();
 		List<T> ret = new List<T>();
 
 		int sumWeighty = 0;

@@ -243,8 +243,7 @@ public class DebugPanelController : MonoBehaviour
 
     public void ShowDebugPanel()
     {
-        var theClone = gameObject;
-        theClone.SetActive(true);
+        gameObject.SetActive(true);
     }
     public void ApplyCannonView()
     {
@@ -263,8 +262,7 @@ public class DebugPanelController : MonoBehaviour
     {
         SaveManager.Save();
         GameMediator.TopController.RefreshAll();
-        var theClone = gameObject;
-        theClone.SetActive(false);
+        gameObject.SetActive(false);
     }
     #endregion
 

@@ -257,16 +257,14 @@ public class GachaController : MonoBehaviour
         List<ItemBase> allCannonTypes = ItemFactory.GetTotalCannonTypes();
         List<ItemBase> playerCannonTypes = SaveManager.GetPlayerTotalCannonTypes();
         // Matches by id, not by reference, so saved copies compare equal to the catalog entries.
-        List<ItemBase> result = allCannonTypes.Where(x => !playerCannonTypes.Any(y =>  x._ID == y._ID)).ToList();
-        return result;
+        return allCannonTypes.Where(x => !playerCannonTypes.Any(y =>  x._ID == y._ID)).ToList();
     }
 
     private List<ItemBase> GetAvalilableBallGacha()
     {
         List<ItemBase> allBallTypes = ItemFactory.GetTotalBallTypes();
         List<ItemBase> playerBallTypes = SaveManager.GetPlayerTotalBallTypes();
-        List<ItemBase> result = allBallTypes.Where(x => !playerBallTypes.Any(y => x._ID == y._ID)).ToList();
-        return result;
+        return allBallTypes.Where(x => !playerBallTypes.Any(y => x._ID == y._ID)).ToList();
     }
 
     private void SaveTurnGachaResult()

@@ -72,9 +72,6 @@ public class IconAnimation : MonoBehaviour
     /// </summary>
     public void StartAni()
     {
-        if (m_Playing)
-            m_Playing = true;
-
         m_Playing = true;
         int createCount = Mathf.Max(m_IconCount - m_IconAnimas.Count, 0);
         for (int i = 0; i < createCount; ++i)

@@ -43,7 +43,6 @@ public sealed class ItemFactory
     private static T GetJsonData<T>(string path)
     {
         string jsonData = Resources.Load<TextAsset>(path).text;
-        var result = JsonConvert.DeserializeObject<T>(jsonData);
-        return result;
+        return JsonConvert.DeserializeObject<T>(jsonData);
     }
 }

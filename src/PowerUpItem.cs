@@ -43,7 +43,7 @@ public class PowerUpItem
     /// </summary>
     public void LevelUp(float valueStep, float pointIncreaseStep)
     {
-        if (IsMaxLevel() != true)
+        if (!IsMaxLevel())
         {
             Level += 1;
             MainValue += valueStep;

@@ -60,8 +60,7 @@ public static class RNGCryptoServiceProviderExtensions
     {
         rngp.GetBytes(rb);
         // Dividing by uint.MaxValue makes both 0 and 1 reachable.
-        var value = BitConverter.ToUInt32(rb, 0) / (float)uint.MaxValue;
-        return value;
+        return BitConverter.ToUInt32(rb, 0) / (float)uint.MaxValue;
     }
 
     /// <summary>

@@ -154,9 +154,7 @@ public class SaveManager : UnitySingleton.MonoBehaviourProtectedSingleton<SaveMa
         int tempLevel = GetPowerUpItem(PowerUpItem.PowerUpItemType.BallPower).Level;
         int tempBase = ConstantVars.GachaPointBase;
 
-        CustomInteger tempPoints = new CustomInteger(tempLevel * tempBase);
-
-        return tempPoints;
+        return new CustomInteger(tempLevel * tempBase);
     }
 
     public static List<ItemBase> GetPlayerTotalCannonTypes()
@@ -217,16 +215,12 @@ public class SaveManager : UnitySingleton.MonoBehaviourProtectedSingleton<SaveMa
 
     public static float GetCurrentBallSpeedRate()
     {
-        float tempBallBaseSpeed = GetPowerUpItem(PowerUpItem.PowerUpItemType.BallSpeed).MainValue;
-
-        return tempBallBaseSpeed;
+        return GetPowerUpItem(PowerUpItem.PowerUpItemType.BallSpeed).MainValue;
     }
 
     public static float GetCurrentOfflineBonusRate()
     {
-        float tempBallBaseOffline = GetPowerUpItem(PowerUpItem.PowerUpItemType.OfflineEarnings).MainValue;
-
-        return tempBallBaseOffline;
+        return GetPowerUpItem(PowerUpItem.PowerUpItemType.OfflineEarnings).MainValue;
     }
 
     public static PowerUpItem GetPowerUpItem(PowerUpItem.PowerUpItemType type)

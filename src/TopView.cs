@@ -108,7 +108,7 @@ public class TopView : MonoBehaviour
     public void RefreshBallCount()
     {
         // Reads the count straight from SaveManager, so call it after the saved count changes.
-        _TextBallCount.text = $"{SaveManager.GetCurrentBallCount().ToString()}";
+        _TextBallCount.text = SaveManager.GetCurrentBallCount().ToString();
     }
 
     public void RefreshButtonDebug(bool isInteractable)

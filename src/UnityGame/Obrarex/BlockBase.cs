@@ -296,9 +296,7 @@ namespace UnityGame.Obrarex
             float blockTempY = (m_blockSize - 1) * 0.5f;
             // Same truncation rule as SetBlockPosInfo; for size 3 at y = 5 the bottom row is 4 and
             // the top row is 6.
-            int pos = (int)(transform.localPosition.y - blockTempY);
-
-            return pos;
+            return (int)(transform.localPosition.y - blockTempY);
         }
 
         /// 座標範囲最大Y取得
@@ -306,9 +304,7 @@ namespace UnityGame.Obrarex
         {
             // Y軸
             float blockTempY = (m_blockSize - 1) * 0.5f;
-            int pos = (int)(transform.localPosition.y + blockTempY);
-
-            return pos;
+            return (int)(transform.localPosition.y + blockTempY);
         }
 
         /// ワールド最小Y取得
@@ -316,9 +312,7 @@ namespace UnityGame.Obrarex
         {
             // Y軸
             float blockTempY = (m_blockSize - 1) * 0.5f;
-            int pos = (int)(transform.position.y - blockTempY);
-
-            return pos;
+            return (int)(transform.position.y - blockTempY);
         }
 
         /// 限界に達した取得

@@ -105,8 +105,7 @@ namespace UnityGame.Obrarex
 				// cannon stops short of the edge.
 				if (zRotation >= -GameMediator.GameBaseParament.GetCannonAngleLimit() && zRotation <= GameMediator.GameBaseParament.GetCannonAngleLimit())
 				{
-					var rotation = Quaternion.Euler(0, 0, zRotation);
-					m_Cannon.transform.rotation = rotation;
+					m_Cannon.transform.rotation = Quaternion.Euler(0, 0, zRotation);
 				}
 
 				// The guide line is rebuilt only when the rotation actually changed, which saves

@@ -61,7 +61,7 @@ namespace UnityGame.Obrarex
         {
             // This compares against the previous frame's value before it is overwritten, so
             // ChangeNumber fires once for each countdown step.
-            m_IsChange = m_CountDownValue != m_GameManager.GetCountDownValue() ? true : false;
+            m_IsChange = m_CountDownValue != m_GameManager.GetCountDownValue();
             m_CountDownValue = m_GameManager.GetCountDownValue();
 
             m_Continue.interactable = IronSourceManager.IsRewardedVideoReady();
@@ -156,7 +156,7 @@ namespace UnityGame.Obrarex
 
             do
             {
-                playing = !Utility.Utility.CheckAnimationPlaying(m_Animator, "EndHide"); ;
+                playing = !Utility.Utility.CheckAnimationPlaying(m_Animator, "EndHide");
                 yield return null;
             } while (playing == true);
 

@@ -390,7 +390,7 @@ namespace UnityGame.Obrarex
             m_BlockManager.Continue(() =>
             {
                 // Play resumes only when the block recovery reports completion.
-                ChangeState(GameManager.GameState.Play);
+                ChangeState(GameState.Play);
             });
         }
 

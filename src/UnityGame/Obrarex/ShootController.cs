@@ -20,8 +20,8 @@ namespace UnityGame.Obrarex
 		public TMP_Text m_BallCountText;
 
 		private UnityAction updateAction;
-		private IGameItem.UserGameItemState m_ShootControllerStateLast;
-		private IGameItem.UserGameItemState m_ShootControllerState;
+		private UserGameItemState m_ShootControllerStateLast;
+		private UserGameItemState m_ShootControllerState;
 
 		public override void Initialize(GameManager gameManager)
 		{
@@ -41,12 +41,12 @@ namespace UnityGame.Obrarex
 			m_BallCountCurrent = 0;
 			m_ShootIntervalCurrent = 0f;
 			UpdateBallCount();
-			ChangeState(IGameItem.UserGameItemState.Waiting);
+			ChangeState(UserGameItemState.Waiting);
 		}
 
 		public override void Pause()
 		{
-			ChangeState(IGameItem.UserGameItemState.Pause);
+			ChangeState(UserGameItemState.Pause);
 		}
 
 		public override void Resume()
@@ -56,11 +56,11 @@ namespace UnityGame.Obrarex
 			ChangeState(m_ShootControllerStateLast);
 		}
 
-		private void ChangeState(IGameItem.UserGameItemState state)
+		private void ChangeState(UserGameItemState state)
 		{
 			// Keeping Pause out of the last state means pausing twice still resumes to the real
 			// state.
-			if (state != IGameItem.UserGameItemState.Pause)
+			if (state != UserGameItemState.Pause)
 			{
 				m_ShootControllerStateLast = state;
 			}
@@ -68,13 +68,13 @@ namespace UnityGame.Obrarex
 
 			switch (m_ShootControllerState)
 			{
-				case IGameItem.UserGameItemState.Shooting:
+				case UserGameItemState.Shooting:
 					updateAction = ShootingUpdate;
 					break;
-				case IGameItem.UserGameItemState.Waiting:
+				case UserGameItemState.Waiting:
 					updateAction = WaitingUpdate;
 					break;
-				case IGameItem.UserGameItemState.Pause:
+				case UserGameItemState.Pause:
 					updateAction = PauseUpdate;
 					break;
 			}
@@ -125,7 +125,7 @@ namespace UnityGame.Obrarex
 		{
 			if (m_BallCountCurrent >= m_BallCountMax)
 			{
-				ChangeState(IGameItem.UserGameItemState.Waiting);
+				ChangeState(UserGameItemState.Waiting);
 				return;
 			}
 
@@ -143,7 +143,7 @@ namespace UnityGame.Obrarex
 		{
 			if (GameManager.m_Instance.m_BallManager.GetIsAllStand())
 			{
-				ChangeState(IGameItem.UserGameItemState.Shooting);
+				ChangeState(UserGameItemState.Shooting);
 			}
 		}
 
